@@ -1,0 +1,89 @@
+namespace PDXplorer.IPCStandard
+{
+	/// <summary>
+	/// One element declared in the DTD, with its attributes and child elements. A child element's
+	/// ParentDTDElement is the last parent that linked it.
+	/// </summary>
+	public class IPC257xStandardDTDElement
+	{
+		#region "Constructors"
+		public IPC257xStandardDTDElement(string elementName)
+		{
+			this.elementName = elementName;
+			ipc257xStandardDTDAttributes = new IPC257xStandardDTDAttributes();
+			ipc257xStandardDTDChildElements = new IPC257xStandardDTDChildElements();
+		}
+		#endregion
+
+		#region "Properties"
+		public IPC257xStandardDTDElement ParentDTDElement
+		{
+			get { return parentDTDElement; }
+			set { parentDTDElement = value; }
+		}
+
+		public string ElementName
+		{
+			get { return elementName; }
+		}
+
+		public IPC257xStandardDTDAttributes IPC257xStandardDTDAttributes
+		{
+			get { return ipc257xStandardDTDAttributes; }
+		}
+
+		public IPC257xStandardDTDChildElements IPC257xStandardDTDChildElements
+		{
+			get { return ipc257xStandardDTDChildElements; }
+		}
+
+		public bool IsIDElement
+		{
+			get { return isIDElement; }
+			set { isIDElement = value; }
+		}
+
+		public bool IsIDREFElement
+		{
+			get { return isIDREFElement; }
+			set { isIDREFElement = value; }
+		}
+		#endregion
+
+		/// <summary>
+		/// Recursive depth-first search through child elements. A DTD whose content models form a
+		/// cycle without any ID element would recurse until the stack overflows.
+		/// </summary>
+		public bool IsIDElementOrHasAnyChildIDElements()
+		{
+			if (isIDElement == true)
+			{
+				return true;
+			}
+
+			int ipc258xStandardDTDChildElementsCount = this.ipc257xStandardDTDChildElements.Count;
+
+			for (int ipc258xStandardDTDChildElementIndex = 0; ipc258xStandardDTDChildElementIndex < ipc258xStandardDTDChildElementsCount; ipc258xStandardDTDChildElementIndex++)
+			{
+				IPC257xStandardDTDChildElement ipc258xStandardDTDChildElement = this.ipc257xStandardDTDChildElements[ipc258xStandardDTDChildElementIndex];
+				IPC257xStandardDTDElement ipc258xStandardDTDElement = ipc258xStandardDTDChildElement.IPC257xStandardDTDElement;
+
+				if (ipc258xStandardDTDElement.IsIDElementOrHasAnyChildIDElements() == true)
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		#region "Fields"
+		private IPC257xStandardDTDElement parentDTDElement;
+		private string elementName = "";
+		private IPC257xStandardDTDAttributes ipc257xStandardDTDAttributes;
+		private IPC257xStandardDTDChildElements ipc257xStandardDTDChildElements;
+		private bool isIDElement = false;
+		private bool isIDREFElement = false;
+		#endregion
+	}
+}
