@@ -60,7 +60,7 @@ namespace PDXComparerUI
 			var xmlDocument = new XmlDocument();
 			// Stops external DTDs and entities from being fetched while loading.
 			xmlDocument.XmlResolver = null;
-			string fileName = Configuration.GetFileName("SummarAttributesDescriptor");
+			string fileName = new Configuration().GetFileName("SummarAttributesDescriptor");
 			xmlDocument.Load(fileName);
 			m_summaryAttributesRootNode = xmlDocument.DocumentElement;
 		}

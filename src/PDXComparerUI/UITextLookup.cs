@@ -63,7 +63,7 @@ namespace PDXComparerUI
 			var xmlDocument = new XmlDocument();
 			// Stops external DTDs and entities from being fetched while loading.
 			xmlDocument.XmlResolver = null;
-			string fileName = Configuration.GetFileName("UITextLookup");
+			string fileName = new Configuration().GetFileName("UITextLookup");
 			xmlDocument.Load(fileName);
 			m_uiTextNodes = xmlDocument.DocumentElement;
 		}

@@ -9,11 +9,14 @@ using System.Text;
 using System.Windows.Forms;
 using NLog;
 using PDXComparerUI;
+using PDXcommon;
 using PDXplorer.ExportDataManager;
 using PDXplorer.ExportReport;
 using PDXplorer.IPCStandard;
 using PDXplorer.Properties;
+#if WPF
 using PDXplorer.WPFUserControls;
+#endif
 using Application = System.Windows.Forms.Application;
 using File = System.IO.File;
 
@@ -57,8 +60,10 @@ namespace PDXplorer
 
         // designer
         private System.ComponentModel.IContainer components = null;
+#if WPF
         private System.Windows.Forms.Integration.ElementHost elementHost1;
         private OpenedFilesWPFUserControl openedFilesWPFUC;
+#endif
         private StatusStrip statusStrip1;
         private ToolStripStatusLabel mainTsStatusLbl;
         private SplitContainer mainSC;
@@ -86,8 +91,10 @@ namespace PDXplorer
         {
             InitializeComponent();
 
+#if WPF
             // set the delegate to handle the event when the close button is clicked 
             openedFilesWPFUC.OnCloseButtonClick += openedFilesWPFUC_OnCloseButtonClick;
+#endif
 
             // load navigation tree view imagelist
             PDXComparerUIProcessor.LoadNavigationTreeViewImageList(navTv);
@@ -194,7 +201,9 @@ namespace PDXplorer
                 DisableAllToolStripButtons();
                 navTv.Nodes.Clear();
                 mainPnl.Controls.Clear();
+#if WPF
                 elementHost1.Visible = false;
+#endif
 
                 var messageTxt = PDXComparerUIProcessor.GetUIText("StatusBar", "Opening PDX");
                 SetStatusNormalText(messageTxt);
@@ -603,7 +612,9 @@ namespace PDXplorer
 
             // set main details label
             elemDetailsLbl.Text = comparerElement.ElementDisplayName;
+#if WPF
             elementHost1.Visible = true;
+#endif
         }
 
         /// <summary>
@@ -2379,7 +2390,9 @@ namespace PDXplorer
         private void openedFilesWPFUC_OnCloseButtonClick(object sender, CloseOpenFileEventArgs args)
         {
             navTv.Nodes.Clear();
+#if WPF
             elementHost1.Visible = false;
+#endif
             DisableAllToolStripButtons();
             var removePdxPath = args.PackagePath;
             // get the temporary folder to be deleted to clear the associated files
@@ -2715,8 +2728,10 @@ namespace PDXplorer
             this.helpTSB = new ToolStripButton();
             this.mainPnl = new Panel();
             this.elemDetailsLbl = new Label();
+#if WPF
             this.elementHost1 = new System.Windows.Forms.Integration.ElementHost();
             this.openedFilesWPFUC = new OpenedFilesWPFUserControl();
+#endif
             this.statusStrip1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.mainSC)).BeginInit();
             this.mainSC.Panel1.SuspendLayout();
@@ -2965,6 +2980,7 @@ namespace PDXplorer
             this.elemDetailsLbl.Size = new Size(105, 25);
             this.elemDetailsLbl.TabIndex = 0;
             this.elemDetailsLbl.Text = "PDX Element Details";
+#if WPF
             // 
             // elementHost1
             // 
@@ -2976,6 +2992,7 @@ namespace PDXplorer
             this.elementHost1.TabIndex = 0;
             this.elementHost1.Text = "elementHost1";
             this.elementHost1.Child = this.openedFilesWPFUC;
+#endif
             // 
             // CalveVelViewer
             // 
@@ -2984,7 +3001,9 @@ namespace PDXplorer
             this.ClientSize = new Size(784, 442);
             this.Controls.Add(this.mainSC);
             this.Controls.Add(this.statusStrip1);
+#if WPF
             this.Controls.Add(this.elementHost1);
+#endif
             this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
             this.Name = "CalveVelViewer";
             this.Text = "PDXplorer Viewer";

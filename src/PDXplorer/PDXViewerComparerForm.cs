@@ -12,7 +12,9 @@ using PDXcommon;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using PDXplorer.Properties;
+#if WPF
 using PDXplorer.WPFUserControls;
+#endif
 using NLog;
 
 namespace PDXplorer
@@ -44,7 +46,9 @@ namespace PDXplorer
             {
                 InitializeComponent();
 
+#if WPF
                 openedFilesWPFUserControl1.OnCloseButtonClick += new OpenedFilesWPFUserControl.CloseOpenFileEventHandler(openedFilesWPFUserControl1_OnCloseButtonClick);
+#endif
 
                 PDXComparerUIProcessor.LoadNavigationTreeViewImageList(treeViewNavigation);
                 LoadNoFileOpenedTreeView();
@@ -154,7 +158,9 @@ namespace PDXplorer
 
                 ResetBreadCrumbs();
 
+#if WPF
                 openedFilesWPFUserControl1.SetItemsSource(PDXComparerUIProcessor.GetOpenedPDXPackageFiles());
+#endif
 
                 this.Height += wndwTop;
 
@@ -1414,8 +1420,10 @@ namespace PDXplorer
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PDXViewerComparerForm));
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+#if WPF
             this.elementHost1 = new System.Windows.Forms.Integration.ElementHost();
             this.openedFilesWPFUserControl1 = new PDXplorer.WPFUserControls.OpenedFilesWPFUserControl();
+#endif
             this.splitContainer = new System.Windows.Forms.SplitContainer();
             this.treeViewNavigation = new System.Windows.Forms.TreeView();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
@@ -1450,7 +1458,9 @@ namespace PDXplorer
             // 
             this.tableLayoutPanel1.ColumnCount = 1;
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+#if WPF
             this.tableLayoutPanel1.Controls.Add(this.elementHost1, 0, 0);
+#endif
             this.tableLayoutPanel1.Controls.Add(this.splitContainer, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.statusStrip1, 0, 2);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -1462,6 +1472,7 @@ namespace PDXplorer
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.tableLayoutPanel1.Size = new System.Drawing.Size(784, 442);
             this.tableLayoutPanel1.TabIndex = 0;
+#if WPF
             // 
             // elementHost1
             // 
@@ -1473,6 +1484,7 @@ namespace PDXplorer
             this.elementHost1.TabIndex = 0;
             this.elementHost1.Text = "elementHost1";
             this.elementHost1.Child = this.openedFilesWPFUserControl1;
+#endif
             // 
             // splitContainer
             // 
@@ -1717,7 +1729,9 @@ namespace PDXplorer
         }
 
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
+#if WPF
         private System.Windows.Forms.Integration.ElementHost elementHost1;
+#endif
         private System.Windows.Forms.SplitContainer splitContainer;
         private System.Windows.Forms.TreeView treeViewNavigation;
         private System.Windows.Forms.ToolStrip toolStrip1;
@@ -1725,7 +1739,9 @@ namespace PDXplorer
         private System.Windows.Forms.Label labelElementDetails;
         private System.Windows.Forms.StatusStrip statusStrip1;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel;
+#if WPF
         private PDXplorer.WPFUserControls.OpenedFilesWPFUserControl openedFilesWPFUserControl1;
+#endif
         private System.Windows.Forms.ToolStripButton btnFileExport;
         private System.Windows.Forms.ToolStripButton btnFileExportGrp;
         private System.Windows.Forms.ToolStripButton btnFileOpen;

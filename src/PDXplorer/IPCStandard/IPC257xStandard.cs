@@ -5,7 +5,7 @@ namespace PDXplorer.IPCStandard
     public class IPC257xStandard
     {
         private IPC257xStandardDTDElements ipc257xStandardDTDElements = null;
-        private IPC257xStandardPDXFileAttachment fileAttchments;
+        private PdxXml.PDXFileAttachments fileAttchments;
         private IPC257xStandardIDElements ipc257xStandardIDElements = null;
         private IPC257xStandardIDREFElements ipc257xStandardIDREFElements = null;
         private IPC257xStandardInstanceElement productDataeXchangePackageElement = null;
@@ -98,7 +98,7 @@ namespace PDXplorer.IPCStandard
             }
         }
 
-        public IPC257xStandardPDXFileAttachment fileAttachmentList
+        public PdxXml.PDXFileAttachments fileAttachmentList
         {
             get
             {
@@ -139,7 +139,7 @@ namespace PDXplorer.IPCStandard
         {
             DateTime dateTime1 = DateTime.Now;
 
-            fileAttchments = new IPC257xStandardPDXFileAttachment();
+            fileAttchments = new PdxXml.PDXFileAttachments();
             int count = fileList.Count;
             for (int index = 0; index < count; index++)
             {

@@ -198,7 +198,7 @@ namespace PDXplorer.IPCStandard
 		/// </summary>
 		private void SetIPC257xStandardDTDLookupElements()
 		{
-			LookupElements lookupElements = LookupDescriptor.GetLookupElements(elementName, attributeName);
+			IPC257xStandardDTDLookupElements lookupElements = LookupDescriptor.GetLookupElements(elementName, attributeName);
 
 			if (lookupElements == null)
 			{
@@ -209,17 +209,17 @@ namespace PDXplorer.IPCStandard
 
 			for (int lookupElementIndex = 0; lookupElementIndex < lookupElementsCount; lookupElementIndex++)
 			{
-				LookupElement lookupElement = lookupElements[lookupElementIndex];
+				IPC257xStandardDTDLookupElement lookupElement = lookupElements[lookupElementIndex];
 				string targetElementName = lookupElement.ElementName;
 				IPC257xStandardDTDLookupElement ipc257xStandardDTDLookupElement = new IPC257xStandardDTDLookupElement();
 
 				ipc257xStandardDTDLookupElement.ElementName = targetElementName;
 
-				int ipc258xLookupAttributesCount = lookupElement.LookupAttributes.Count;
+				int ipc258xLookupAttributesCount = lookupElement.IPC257xStandardDTDLookupAttributes.Count;
 
 				for (int ipc257xLookupAttributeIndex = 0; ipc257xLookupAttributeIndex < ipc258xLookupAttributesCount; ipc257xLookupAttributeIndex++)
 				{
-					LookupAttribute ipc258xLookupAttribute = lookupElement.LookupAttributes[ipc257xLookupAttributeIndex];
+					IPC257xStandardDTDLookupAttribute ipc258xLookupAttribute = lookupElement.IPC257xStandardDTDLookupAttributes[ipc257xLookupAttributeIndex];
 					string sourceAttributeName = ipc258xLookupAttribute.SourceAttributeName;
 					string targetAttributeName = ipc258xLookupAttribute.TargetAttributeName;
 					IPC257xStandardDTDLookupAttribute ipc257xStandardDTDLookupAttribute = new IPC257xStandardDTDLookupAttribute();
@@ -240,7 +240,7 @@ namespace PDXplorer.IPCStandard
 		/// </summary>
 		private void SetIPC257xStandardDTDReferentialIntegrityElement()
 		{
-			ReferentialIntegrityDTDElement referentialIntegrityDTDElement = ReferentialIntegrityDescriptor.GetReferentialIntegrityDTDElement(referentialIntegrityElement);
+			IPC257xStandardDTDReferentialIntegrityElement referentialIntegrityDTDElement = ReferentialIntegrityDescriptor.GetReferentialIntegrityDTDElement(referentialIntegrityElement);
 
 			if (referentialIntegrityDTDElement == null)
 			{
@@ -251,11 +251,11 @@ namespace PDXplorer.IPCStandard
 
 			ipc257xStandardDTDReferentialIntegrityElement.ElementName = referentialIntegrityDTDElementName;
 
-			int referentialIntegrityDTDAttributesCount = referentialIntegrityDTDElement.ReferentialIntegrityDTDAttributes.Count;
+			int referentialIntegrityDTDAttributesCount = referentialIntegrityDTDElement.IPC257xStandardDTDReferentialIntegrityAttributes.Count;
 
 			for (int referentialIntegrityDTDAttributeIndex = 0; referentialIntegrityDTDAttributeIndex < referentialIntegrityDTDAttributesCount; referentialIntegrityDTDAttributeIndex++)
 			{
-				ReferentialIntegrityDTDAttribute referentialIntegrityDTDAttribute = referentialIntegrityDTDElement.ReferentialIntegrityDTDAttributes[referentialIntegrityDTDAttributeIndex];
+				IPC257xStandardDTDReferentialIntegrityAttribute referentialIntegrityDTDAttribute = referentialIntegrityDTDElement.IPC257xStandardDTDReferentialIntegrityAttributes[referentialIntegrityDTDAttributeIndex];
 				// This local hides the attributeName field inside the loop. Only the integrity
 				// attribute's name is meant here.
 				string attributeName = referentialIntegrityDTDAttribute.AttributeName;

@@ -2,7 +2,6 @@ using Microsoft.Win32;
 using System;
 using System.Collections.Specialized;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace PDXplorer.IPCStandard
 {
@@ -128,17 +127,17 @@ namespace PDXplorer.IPCStandard
 
       string element = this.ipc257xStandardDTDAttribute.ReferentialIntegrityElement;
 
-      ReferentialIntegrityDTDElement referentialIntegrityDTDElement = ReferentialIntegrityDescriptor.GetReferentialIntegrityDTDElement(element);
+      IPC257xStandardDTDReferentialIntegrityElement referentialIntegrityDTDElement = ReferentialIntegrityDescriptor.GetReferentialIntegrityDTDElement(element);
 
       // An element with no referential-integrity descriptor has nothing to propagate.
       if (referentialIntegrityDTDElement == null)
         return;
 
-      int referentialIntegrityDTDAttributesCount = referentialIntegrityDTDElement.ReferentialIntegrityDTDAttributes.Count;
+      int referentialIntegrityDTDAttributesCount = referentialIntegrityDTDElement.IPC257xStandardDTDReferentialIntegrityAttributes.Count;
 
       for (int i=0; i<referentialIntegrityDTDAttributesCount; i++)
       {
-        string referentialIntegrityAttribute = referentialIntegrityDTDElement.ReferentialIntegrityDTDAttributes[i].AttributeName;
+        string referentialIntegrityAttribute = referentialIntegrityDTDElement.IPC257xStandardDTDReferentialIntegrityAttributes[i].AttributeName;
 
         // An element with no attributes yet has nothing to key on, so the whole update stops here.
         if (this.ipc257xStandardInstanceElement.IPC257xStandardInstanceAttributes.Count == 0)
@@ -376,15 +375,15 @@ namespace PDXplorer.IPCStandard
     /// </summary>
     void BlankTargetAttributeValueNull()
     {
-      LookupElements lookupElements = LookupDescriptor.GetLookupElements(this.ipc257xStandardInstanceElement.ElementName, this.attributeName);
+      IPC257xStandardDTDLookupElements lookupElements = LookupDescriptor.GetLookupElements(this.ipc257xStandardInstanceElement.ElementName, this.attributeName);
 
       for (int j=0; j<lookupElements.Count; j++)
       {
-        LookupElement lookupElement = lookupElements[j];
+        IPC257xStandardDTDLookupElement lookupElement = lookupElements[j];
 
-        for (int k=0; k<lookupElement.LookupAttributes.Count; k++)
+        for (int k=0; k<lookupElement.IPC257xStandardDTDLookupAttributes.Count; k++)
         {
-          string lookupTargetAttributeName = lookupElement.LookupAttributes[k].TargetAttributeName;
+          string lookupTargetAttributeName = lookupElement.IPC257xStandardDTDLookupAttributes[k].TargetAttributeName;
 
           if (this.attributeName == lookupTargetAttributeName)
             continue;
