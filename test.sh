@@ -3,8 +3,8 @@
 # under Mono in bin/, where XML\ is. Ends with the line 'N passed, N failed'.
 set -e
 here="$(cd "$(dirname "$0")" && pwd)"
-dotnet build "$here/PDXplorer.slnx" -nologo -v q
-dotnet build "$here/src/PDXplorer/PDXplorer.csproj" -nologo -v q -p:UseWPF=true -p:EnableWindowsTargeting=true
+dotnet build "$here/PDXplorer.slnx" -nologo -v q -clp:ErrorsOnly
+dotnet build "$here/src/PDXplorer/PDXplorer.csproj" -nologo -v q -clp:ErrorsOnly -p:UseWPF=true -p:EnableWindowsTargeting=true
 export MONO_IOMAP=all
 export temp="${temp:-${TMPDIR:-/tmp}/pdxplorer-temp}"
 mkdir -p "$temp"

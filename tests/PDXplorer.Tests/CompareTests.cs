@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using PDXComparerUI;
+using Xunit;
+
+namespace PDXplorer.Tests
+{
+    public class CompareTests : PackageTest
+    {
+        [Fact]
+        public void Merging_two_packages_marks_only_the_changed_elements()
+        {
+            Open(MakePackage("A"));
+            PDXComparerUIElement package = Open(MakePackage("B", description: "Controller board, rev 2", quantity: "3")).PDXPackageElement;
+            PDXComparerUIElement items = Child(package, "Items");
+            PDXComparerUIElement assembly = Child(items, "Item");
+
+            Assert.Equal(2, assembly.GetAttributeByName("description").CountOfValues);
+            Assert.True(assembly.IsAnyAttributeValueDifferent());
+            Assert.True(Child(Child(assembly, "BillOfMaterial"), "BillOfMaterialItem").IsAnyAttributeValueDifferent());
+            Assert.False(Child(items, "Item", 1).IsAnyAttributeValueDifferent());
+            Assert.False(Child(Child(package, "Contacts"), "Contact").IsAnyAttributeValueDifferent());
+            Assert.False(package.ElementAttributesDifferent());
+        }
+
+        [Fact]
+        public void Compare_conditions_follow_the_rules_and_the_top_level_item_mode()
+        {
+            Assert.Equal(new List<string> { "isTopLevel" }, CompareConditionsProvider.GetCompareConditions("Item", true, true).AttributeNames);
+            Assert.Equal(new List<string> { "itemUniqueIdentifier" }, CompareConditionsProvider.GetCompareConditions("Item", true, false).AttributeNames);
+            Assert.Equal(new List<string> { "itemUniqueIdentifier" }, CompareConditionsProvider.GetCompareConditions("Item", false, true).AttributeNames);
+            CompareCondition noRule = CompareConditionsProvider.GetCompareConditions("Items", true, false);
+            Assert.Equal("Items", noRule.ElementName);
+            Assert.Empty(noRule.AttributeNames);
+        }
+
+        [Fact]
+        public void Top_level_items_with_different_identifiers_are_paired_and_other_roots_do_not_match()
+        {
+            Open(MakePackage("A"));
+            PDXComparerUIElement items = Child(Open(MakePackage("Renumbered", topLevelItem: "I-1000-X")).PDXPackageElement, "Items");
+
+            Assert.Equal(2, items.CountOfChildren);
+            Assert.True(Child(items, "Item").GetAttributeByName("itemUniqueIdentifier").IsAnyAttributeValueDifferent());
+            Assert.Null(PDXComparerCompareUtility.MatchRootElement(new PDXComparerUIElement { ElementName = "ProductDataeXchangePackage" }, new PDXComparerUIElement { ElementName = "Other" }));
+        }
+    }
+}
