@@ -1671,8 +1671,8 @@ namespace PDXplorer
         /// <summary>
         /// A SplitContainer is itself a ContainerControl, so the form reports the container rather
         /// than the focused control inside it. One more level is examined for the summary grids,
-        /// whose SplitContainer sits inside the main one. Anything else returns null, and then no
-        /// tree or grid action is enabled.
+        /// whose SplitContainer sits inside the main one. Mono reports the focused control itself,
+        /// which is returned as it is.
         /// </summary>
         private Control GetActiveControl()
         {
@@ -1691,6 +1691,10 @@ namespace PDXplorer
                     // get the active control from the inner split container
                     ctrl = ssSc.ActiveControl;
                 }
+            }
+            else
+            {
+                ctrl = rtvOrSpl;
             }
 
             return ctrl;

@@ -1052,6 +1052,11 @@ namespace PDXplorer
                     control = subSplitContainer.ActiveControl;
                 }
             }
+            else
+            {
+                // Mono reports the focused control itself rather than its SplitContainer.
+                control = activeControl;
+            }
             return control;
         }
 

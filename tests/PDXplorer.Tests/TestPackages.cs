@@ -28,7 +28,7 @@ namespace PDXplorer.Tests
 <!ATTLIST Attachment universalResourceIdentifier CDATA #REQUIRED isFileIn (Yes | No) ""No"" fileIdentifier CDATA #IMPLIED referenceName CDATA #IMPLIED description CDATA #IMPLIED>
 <!ELEMENT Contacts (Contact+)>
 <!ELEMENT Contact EMPTY>
-<!ATTLIST Contact contactUniqueIdentifier ID #REQUIRED contactName CDATA #REQUIRED>
+<!ATTLIST Contact contactUniqueIdentifier ID #REQUIRED contactName CDATA #REQUIRED emailAddress CDATA #IMPLIED organizationName CDATA #IMPLIED>
 ]>
 <?generated_by SamplePDXWriter/1.0/1/0?>
 <ProductDataeXchangePackage identifier=""$PACKAGE"" description=""Test package"">
