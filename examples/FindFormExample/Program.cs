@@ -18,12 +18,11 @@ namespace FindFormExample
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            IPC257xStandard standard = IPC257xStandard.Create();
             List<IPC257xStandardInstanceElement> elements = new List<IPC257xStandardInstanceElement>();
             TreeView treeView = new TreeView();
             treeView.Dock = DockStyle.Fill;
             treeView.HideSelection = false;
-            treeView.Nodes.Add(BuildTreeNode(standard, standard.GetProductDataeXchangePackageElement(args[0]), elements));
+            treeView.Nodes.Add(BuildTreeNode(IPC257xStandard.Create().GetProductDataeXchangePackageElement(args[0]), elements));
             treeView.ExpandAll();
 
             Form form = new Form();
@@ -38,19 +37,17 @@ namespace FindFormExample
             Application.Run(form);
         }
 
-        internal static TreeNode BuildTreeNode(IPC257xStandard standard, IPC257xStandardInstanceElement element, List<IPC257xStandardInstanceElement> elements)
+        /// <summary>
+        /// Children that the package loads on demand are left out.
+        /// </summary>
+        internal static TreeNode BuildTreeNode(IPC257xStandardInstanceElement element, List<IPC257xStandardInstanceElement> elements)
         {
-            if (element.HasChildElements && !element.ChildElementsLoaded)
-            {
-                standard.LoadChildInstanceElements(element);
-            }
-
             TreeNode treeNode = new TreeNode(element.ElementDisplayName);
             treeNode.Tag = elements.Count;
             elements.Add(element);
             for (int index = 0; index < element.IPC257xStandardInstanceChildElements.Count; index++)
             {
-                treeNode.Nodes.Add(BuildTreeNode(standard, element.IPC257xStandardInstanceChildElements[index], elements));
+                treeNode.Nodes.Add(BuildTreeNode(element.IPC257xStandardInstanceChildElements[index], elements));
             }
             return treeNode;
         }

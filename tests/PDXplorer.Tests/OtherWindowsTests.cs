@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using PDXplorer.IPCStandard;
+using Xunit;
+
+namespace PDXplorer.Tests
+{
+    public class OtherWindowsTests : PackageTest
+    {
+        [Fact]
+        public void The_viewer_and_comparer_window_opens_a_package()
+        {
+            using (var form = new PDXViewerComparerForm(new string[0]))
+            {
+                Call(form, "AddPackagesToCompare", Opened(MakePackage("A")));
+
+                TreeView tree = Field<TreeView>(form, "treeViewNavigation");
+                Assert.Equal("ProductDataeXchangePackage", tree.Nodes[0].Text);
+                Assert.Equal("1000 Rev A", tree.Nodes[0].Nodes[0].Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void FindForm_finds_the_next_element_of_the_example_tree()
+        {
+            var elements = new List<IPC257xStandardInstanceElement>();
+            TreeNode root = FindFormExample.Program.BuildTreeNode(IPC257xStandard.Create().GetProductDataeXchangePackageElement(MakePackage("A")), elements);
+            FindForm findForm = null;
+            TreeNode selected = null;
+            findForm = new FindForm(root, elements, delegate { selected = findForm.NodeFound; });
+            findForm.Show();
+            Field<RadioButton>(findForm, "optElement").Checked = true;
+            Field<TextBox>(findForm, "txtFind").Text = "2000";
+
+            Field<Button>(findForm, "btnFindNext").PerformClick();
+
+            Assert.Equal("2000 Rev B", selected.Text);
+            Assert.Equal("Found 1", Field<Label>(findForm, "lblStatus").Text);
+            findForm.Dispose();
+        }
+    }
+}
