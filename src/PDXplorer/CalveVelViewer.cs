@@ -282,12 +282,13 @@ namespace PDXplorer
             navTv.AfterSelect += navTv_AfterSelect;
 
             // set the first tree node selected and focused
-            navTv.Focus();
-            ActiveControl = navTv;
             // This runs after AfterSelect is reattached, so selecting the package node raises it
             // and fills the detail panel. The tree was cleared by the caller, so Nodes[0] is the
-            // package node added above.
+            // package node added above. It comes before the focus, because Mono's tree selects
+            // on focus the node that was selected before its handle existed, when none is.
             navTv.SelectedNode = navTv.Nodes[0];
+            navTv.Focus();
+            ActiveControl = navTv;
         }
 
 

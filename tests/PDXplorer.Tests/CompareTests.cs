@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
 using PDXComparerUI;
 using Xunit;
 
@@ -20,6 +22,23 @@ namespace PDXplorer.Tests
             Assert.False(Child(items, "Item", 1).IsAnyAttributeValueDifferent());
             Assert.False(Child(Child(package, "Contacts"), "Contact").IsAnyAttributeValueDifferent());
             Assert.False(package.ElementAttributesDifferent());
+        }
+
+        [Fact]
+        public void Opening_a_second_package_in_the_main_window_draws_the_changed_nodes_in_the_difference_style()
+        {
+            using (var viewer = new CalveVelViewer(new[] { Opened(MakePackage("A")) }))
+            {
+                viewer.Show();
+                Field<Panel>(viewer, "mainPnl").Controls[0].Focus();
+
+                Call(viewer, "AddPackagesToCompare", Opened(MakePackage("B", description: "Controller board, rev 2")));
+
+                TreeView navTv = Field<TreeView>(viewer, "navTv");
+                Assert.Equal(3, ((DataGridView)((TabControl)Field<Panel>(viewer, "mainPnl").Controls[0]).TabPages[0].Controls[0]).ColumnCount);
+                Assert.Equal(Color.Red, navTv.Nodes[1].Nodes[0].ForeColor);
+                Assert.NotEqual(Color.Red, navTv.Nodes[0].Nodes[1].Nodes[0].ForeColor);
+            }
         }
 
         [Fact]
