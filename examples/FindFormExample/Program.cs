@@ -32,6 +32,8 @@ namespace FindFormExample
             {
                 FindForm findForm = null;
                 findForm = new FindForm(treeView.Nodes[0], elements, delegate { treeView.SelectedNode = findForm.NodeFound; });
+                findForm.StartPosition = FormStartPosition.Manual;
+                findForm.Location = new System.Drawing.Point(form.Right, form.Top);
                 findForm.Show(form);
             };
             Application.Run(form);

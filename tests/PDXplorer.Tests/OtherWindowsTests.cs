@@ -17,6 +17,9 @@ namespace PDXplorer.Tests
                 TreeView tree = Field<TreeView>(form, "treeViewNavigation");
                 Assert.Equal("ProductDataeXchangePackage", tree.Nodes[0].Text);
                 Assert.Equal("1000 Rev A", tree.Nodes[0].Nodes[0].Nodes[0].Text);
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                var summary = (DataGridView)((SplitContainer)Field<TableLayoutPanel>(form, "tableLayoutPanel2").GetControlFromPosition(0, 1)).Panel1.Controls[0];
+                Assert.Equal(new[] { "1000", "2000" }, new[] { summary.Rows[0].Cells[0].Value, summary.Rows[1].Cells[0].Value });
             }
         }
 
