@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Xml;
@@ -16,92 +17,84 @@ namespace PDXplorer.IPCStandard
 
 		public static string GetAttributeDisplayName(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return (description == null || description.AttributeDisplayName == "") ? attributeName : description.AttributeDisplayName;
+			string attributeDisplayName = GetDescribed(elementName, attributeName, description => description.AttributeDisplayName);
+			return attributeDisplayName == "" ? attributeName : attributeDisplayName;
 		}
 
 		public static string GetAttributeDisplayType(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.AttributeDisplayType;
+			return GetDescribed(elementName, attributeName, description => description.AttributeDisplayType);
 		}
 
 		public static string GetLinkElementName(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.LinkElementName;
+			return GetDescribed(elementName, attributeName, description => description.LinkElementName);
 		}
 
 		public static string GetLinkAttributeName(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.LinkAttributeName;
+			return GetDescribed(elementName, attributeName, description => description.LinkAttributeName);
 		}
 
 		public static string GetLookup(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.Lookup;
+			return GetDescribed(elementName, attributeName, description => description.Lookup);
 		}
 
 		public static string GetLookupElement(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.LookupElement;
+			return GetDescribed(elementName, attributeName, description => description.LookupElement);
 		}
 
 		public static string GetLookupAttribute(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.LookupAttribute;
+			return GetDescribed(elementName, attributeName, description => description.LookupAttribute);
 		}
 
 		public static string GetLookupIDREF(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.LookupIDREF;
+			return GetDescribed(elementName, attributeName, description => description.LookupIDREF);
 		}
 
 		public static string GetHasOtherAttribute(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.HasOtherAttribute;
+			return GetDescribed(elementName, attributeName, description => description.HasOtherAttribute);
 		}
 
 		public static string GetOtherAttribute(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.OtherAttribute;
+			return GetDescribed(elementName, attributeName, description => description.OtherAttribute);
 		}
 
 		public static string GetIsOtherAttribute(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.IsOtherAttribute;
+			return GetDescribed(elementName, attributeName, description => description.IsOtherAttribute);
 		}
 
 		public static string GetComplementaryAttribute(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.ComplementaryAttribute;
+			return GetDescribed(elementName, attributeName, description => description.ComplementaryAttribute);
 		}
 
 		public static string GetDefaultValue(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.DefaultValue;
+			return GetDescribed(elementName, attributeName, description => description.DefaultValue);
 		}
 
 		public static string GetReferentialIntegrityElement(string elementName, string attributeName)
 		{
-			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.ReferentialIntegrityElement;
+			return GetDescribed(elementName, attributeName, description => description.ReferentialIntegrityElement);
 		}
 
 		public static string GetEnforceReferentialIntegrity(string elementName, string attributeName)
 		{
+			return GetDescribed(elementName, attributeName, description => description.EnforceReferentialIntegrity);
+		}
+
+		private static string GetDescribed(string elementName, string attributeName, Func<AttributeEntityDescription, string> property)
+		{
 			AttributeEntityDescription description = GetAttributeEntityDescription(elementName, attributeName);
-			return description == null ? "" : description.EnforceReferentialIntegrity;
+			return description == null ? "" : property(description);
 		}
 
 		private static AttributeEntityDescription GetAttributeEntityDescription(string elementName, string attributeName)
