@@ -1847,6 +1847,11 @@ namespace PDXplorer
         private void GetChildMessage(object sender, EventArgs e)
         {
             var treeNode = m_textFindForm.NodeFound;
+            // Nothing found yet: the selection and the breadcrumb stay as they are.
+            if (treeNode == null)
+            {
+                return;
+            }
             // The found node is recorded in the breadcrumb before it is selected.
             var breadCrumbTreeNode = m_breadCrumb.AddSelect(treeNode);
             // we should only change the selection if it is different

@@ -948,6 +948,11 @@ namespace PDXplorer
 
         private void GetChildMessage(object sender, EventArgs e)
         {           
+            // Nothing found yet: the selection and the breadcrumb stay as they are.
+            if (m_textFindForm.NodeFound == null)
+            {
+                return;
+            }
             TreeNode nodeFound = m_breadCrumb.AddSelect(m_textFindForm.NodeFound);
 
             if(treeViewNavigation.SelectedNode != nodeFound)

@@ -63,6 +63,22 @@ namespace PDXplorer.Tests
         }
 
         [Fact]
+        public void Find_next_that_finds_nothing_leaves_the_selected_node_and_the_breadcrumb()
+        {
+            navTv.SelectedNode = Node(0, 0);
+            navTv.SelectedNode = Node(0, 1);
+            Call(viewer, "findTSB_Click", null, EventArgs.Empty);
+            TextFindForm find = Field<TextFindForm>(viewer, "m_textFindForm");
+            Field<TextBox>(find, "txtFind").Text = "no such text";
+
+            Field<Button>(find, "btnFindNext").PerformClick();
+            Field<Button>(find, "btnFindCancel").PerformClick();
+            Assert.Same(Node(0, 1), navTv.SelectedNode);
+            Button("backTSB").PerformClick();
+            Assert.Same(Node(0, 0), navTv.SelectedNode);
+        }
+
+        [Fact]
         public void Back_and_forward_walk_the_selected_nodes()
         {
             navTv.SelectedNode = Node(0, 0);
