@@ -59,7 +59,6 @@ namespace SharpZipLibWrapper
                     // The unpacked length is available in the zipEntry.Size property.
 
                     byte[] buffer = new byte[4096];     // 4K is optimum
-                    Stream zipStream = zf.GetInputStream(zipEntry);
 
                     // Manipulate the output filename here as desired.
                     String fullZipToPath = Path.Combine(outFolder, entryFileName);
@@ -79,6 +78,9 @@ namespace SharpZipLibWrapper
                         m_absolutePatheOfPdxXmlFile = fullZipToPath;
                     }
                     
+                    // Entries may sit in folders, which the archive need not list as entries of their own.
+                    Directory.CreateDirectory(Path.GetDirectoryName(fullZipToPath));
+                    using (Stream zipStream = zf.GetInputStream(zipEntry))
                     using (FileStream streamWriter = File.Create(fullZipToPath))
                     {
                         StreamUtils.Copy(zipStream, streamWriter, buffer);

@@ -1,3 +1,5 @@
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using PDXComparerUI;
 using PDXplorer.IPCStandard;
@@ -19,6 +21,21 @@ namespace PDXplorer.Tests
             Assert.Equal("BillOfMaterialItem", Child(item, "BillOfMaterial").Children.Single().ElementName);
             Assert.Equal(1, master.CountOfTopLevelElements);
             Assert.Equal("1000 Rev A", master.GetTopLevelElementAt(0).ElementDisplayName);
+        }
+
+        [Fact]
+        public void Attachments_in_folders_are_extracted_into_their_folders()
+        {
+            string package = MakePackage("Folders");
+            using (ZipArchive zip = ZipFile.Open(package, ZipArchiveMode.Update))
+            using (var writer = new StreamWriter(zip.CreateEntry("drawings/board.txt").Open()))
+            {
+                writer.Write("Board drawing");
+            }
+
+            Open(package);
+
+            Assert.Equal("Board drawing", File.ReadAllText(Path.Combine(PDXComparerUIProcessor.GetPDXPackageTempDirectoryAt(package), "drawings", "board.txt")));
         }
 
         [Fact]

@@ -276,9 +276,24 @@ namespace PDXplorer.ZlibUtility
 
         if (entryNameContained)
         {
-          FileStream fileStream = File.Create(pdxDirectory + entryFileName);
-          fileStream.Write(buffer, 0, buffer.Length);
-          fileStream.Close();
+          // A folder is created for an entry inside a subfolder and for a directory entry alike.
+          Directory.CreateDirectory(Path.GetDirectoryName(pdxDirectory + entryFileName));
+          if (!entryFileName.EndsWith("/"))
+          {
+            try
+            {
+              using (FileStream fileStream = File.Create(pdxDirectory + entryFileName))
+              {
+                fileStream.Write(buffer, 0, buffer.Length);
+              }
+            }
+            catch
+            {
+              unzCloseCurrentFile(filePointer);
+              unzClose(filePointer);
+              throw;
+            }
+          }
         }
 
         retVal = unzCloseCurrentFile(filePointer);

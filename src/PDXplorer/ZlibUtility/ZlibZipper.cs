@@ -42,8 +42,8 @@ namespace PDXplorer.ZlibUtility
         #region zlib imports
 
         /// <summary>
-        /// The native calls take the handle as an opaque pointer; a zero handle from a failed open
-        /// is passed on unchecked to every later call.
+        /// The native calls take the handle as an opaque pointer; CreateArchive reports a zero
+        /// handle from a failed open, so no later call gets it.
         /// </summary>
         [DllImport("zlib.dll")]
         private static extern IntPtr zipOpen(string pathName, Int32 append);
@@ -162,11 +162,11 @@ namespace PDXplorer.ZlibUtility
         {
             FileInfo finfo = new FileInfo(fileName);
             // An existing file is left untouched and reported as false; the archive is opened only
-            // for a new path.
+            // for a new path, and a failed open is reported as false too.
             if (!finfo.Exists)
             {
                 this.archiveFile = ZipOpen(fileName, 0);
-                return true;
+                return this.archiveFile != IntPtr.Zero;
             }
 
             return false;
@@ -190,6 +190,10 @@ namespace PDXplorer.ZlibUtility
             // Append is 0, so without overWrite an existing file is still handed to the native
             // create call.
             archiveFile = ZipOpen(absoluteFileName, 0);
+            if (archiveFile == IntPtr.Zero)
+            {
+                throw new IOException("The archive " + absoluteFileName + " could not be created.");
+            }
         }
         /// <summary>
         /// closes an archive on the disk
@@ -206,15 +210,15 @@ namespace PDXplorer.ZlibUtility
         {
             FileInfo finfo = new FileInfo(fileNameWithPath);
             String tFilePath = finfo.Name;
-            FileStream tReader = finfo.OpenRead();
-
-            // Convert.ToInt32 throws OverflowException for files over Int32.MaxValue bytes,
-            // because the whole file is buffered in one array.
-            Int32 fileLength = Convert.ToInt32(tReader.Length);
-            Byte[] tFileData = new Byte[fileLength];
-            // A single Read is relied on to fill the buffer; its return count is not checked.
-            tReader.Read(tFileData, 0, fileLength);
-            tReader.Close();
+            Byte[] tFileData;
+            using (FileStream tReader = finfo.OpenRead())
+            {
+                // Convert.ToInt32 throws OverflowException for files over Int32.MaxValue bytes,
+                // because the whole file is buffered in one array.
+                Int32 fileLength = Convert.ToInt32(tReader.Length);
+                // ReadBytes reads until the buffer is full or the file ends.
+                tFileData = new BinaryReader(tReader).ReadBytes(fileLength);
+            }
 
             ZipFileInfo fileInfo = new ZipFileInfo();
             // Only the file name is stored, so two files with the same name from different folders
