@@ -39,6 +39,29 @@ namespace PDXplorer.Tests
         }
 
         [Fact]
+        public void Attribute_lists_are_read_with_compact_choices_fixed_values_and_line_breaks()
+        {
+            string package = MakePackage("DTDForms", edit: xml => xml
+                .Replace("isFileIn (Yes | No)", "isFileIn (Yes|No)")
+                .Replace("identifier CDATA #REQUIRED description", "identifier CDATA #REQUIRED version CDATA #FIXED \"1.0\" description")
+                .Replace("contactUniqueIdentifier ID #REQUIRED contactName", "contactUniqueIdentifier ID #REQUIRED\ncontactName"));
+            IPC257xStandardDTDElement root = IPC257xStandard.Create().GetProductDataeXchangePackageElement(package).IPC257xStandardDTDElement;
+            IPC257xStandardDTDElement item = root.IPC257xStandardDTDChildElements[0].IPC257xStandardDTDElement.IPC257xStandardDTDChildElements[0].IPC257xStandardDTDElement;
+            IPC257xStandardDTDElement attachment = item.IPC257xStandardDTDChildElements[1].IPC257xStandardDTDElement.IPC257xStandardDTDChildElements[0].IPC257xStandardDTDElement;
+            IPC257xStandardDTDElement contact = root.IPC257xStandardDTDChildElements[1].IPC257xStandardDTDElement.IPC257xStandardDTDChildElements[0].IPC257xStandardDTDElement;
+
+            Assert.Equal(new[] { "identifier", "version", "description" }, Names(root.IPC257xStandardDTDAttributes));
+            Assert.Equal(new[] { "universalResourceIdentifier", "isFileIn", "fileIdentifier", "referenceName", "description" }, Names(attachment.IPC257xStandardDTDAttributes));
+            Assert.Equal(new[] { "Yes", "No" }, attachment.IPC257xStandardDTDAttributes["isFileIn"].IPC257xStandardDTDAttributeChoices.Cast<string>());
+            Assert.Equal(new[] { "contactUniqueIdentifier", "contactName", "emailAddress", "organizationName" }, Names(contact.IPC257xStandardDTDAttributes));
+        }
+
+        static string[] Names(IPC257xStandardDTDAttributes attributes)
+        {
+            return attributes.Cast<IPC257xStandardDTDAttribute>().Select(attribute => attribute.AttributeName).ToArray();
+        }
+
+        [Fact]
         public void Children_without_ID_elements_load_on_demand()
         {
             IPC257xStandard standard = IPC257xStandard.Create();

@@ -55,14 +55,15 @@ namespace PDXplorer.Tests
         /// <summary>
         /// Package "A" by default; the others change the package identifier, the top-level item's
         /// description, the bill-of-material quantity, the component the BOM item refers to or the
-        /// top-level item's unique identifier.
+        /// top-level item's unique identifier; edit, if given, rewrites the whole pdx.xml.
         /// </summary>
-        protected static string MakePackage(string name, string description = "Controller board", string quantity = "2", string component = "I-2000-B", string topLevelItem = "I-1000-A")
+        protected static string MakePackage(string name, string description = "Controller board", string quantity = "2", string component = "I-2000-B", string topLevelItem = "I-1000-A", Func<string, string> edit = null)
         {
             string folder = Path.Combine(WorkFolder, name);
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "pdx.xml"), PdxXml.Replace("$PACKAGE", "PKG-" + name).Replace("$DESCRIPTION", description)
-                .Replace("$QUANTITY", quantity).Replace("$COMPONENT", component).Replace("$TOPLEVEL", topLevelItem));
+            string pdxXml = PdxXml.Replace("$PACKAGE", "PKG-" + name).Replace("$DESCRIPTION", description)
+                .Replace("$QUANTITY", quantity).Replace("$COMPONENT", component).Replace("$TOPLEVEL", topLevelItem);
+            File.WriteAllText(Path.Combine(folder, "pdx.xml"), edit == null ? pdxXml : edit(pdxXml));
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "Assembly notes of " + name);
             string package = Path.Combine(WorkFolder, name + ".pdx");
             if (!File.Exists(package))

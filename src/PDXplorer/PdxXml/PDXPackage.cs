@@ -206,6 +206,8 @@ namespace PDXplorer.PdxXml
 			{
 				string s1 = xmlException.Message;
 				string s2 = xmlException.StackTrace;
+				// The package is not zipped from a pdx.xml that failed to be written.
+				throw;
 			}
 		}
 
@@ -236,17 +238,18 @@ namespace PDXplorer.PdxXml
 		private XmlElement ImportNodeFromPartialXmlFile()
 		{
 			// Open the "pdx.xml" in the pdx directory
-			FileStream	pdxXMLFileStream	= new FileStream (pdxDirectory + "pdx.xml", FileMode.Open);
+			using (FileStream	pdxXMLFileStream	= new FileStream (pdxDirectory + "pdx.xml", FileMode.Open))
+			{
+				XmlDocument	xmlDoc				= new XmlDocument ();
+				xmlDoc.XmlResolver				= null;
+				xmlDoc.Load (pdxXMLFileStream);
 
-			XmlDocument	xmlDoc				= new XmlDocument ();
-			xmlDoc.XmlResolver				= null;
-			xmlDoc.Load (pdxXMLFileStream);
-
-			XmlElement xmlElement			= xmlDoc.DocumentElement;
+				XmlElement xmlElement			= xmlDoc.DocumentElement;
 			
-			pdxXMLFileStream.Close ();
+				pdxXMLFileStream.Close ();
 				
-			return xmlElement;
+				return xmlElement;
+			}
 		}
 			
 		/// <summary>
@@ -258,16 +261,21 @@ namespace PDXplorer.PdxXml
 			ZlibZipper	zlibZipper			= new ZlibZipper ();
 			zlibZipper.CreateArchive (absolutePackageName, true);
 
-			zlibZipper.AddFileToArchive (pdxDirectory + "pdx.xml");
-			int fileCount			= this.attachments.Count;
-			
-			for (int i = 0; i < fileCount; ++ i)
+			try
 			{
-				string attachmentFile = this.attachments [i];
-				zlibZipper.AddFileToArchive (attachmentFile);
+				zlibZipper.AddFileToArchive (pdxDirectory + "pdx.xml");
+				int fileCount			= this.attachments.Count;
+			
+				for (int i = 0; i < fileCount; ++ i)
+				{
+					string attachmentFile = this.attachments [i];
+					zlibZipper.AddFileToArchive (attachmentFile);
+				}
 			}
-				
-			zlibZipper.CloseArchive ();
+			finally
+			{
+				zlibZipper.CloseArchive ();
+			}
 		}
 	}
 }

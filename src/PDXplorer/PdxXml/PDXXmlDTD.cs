@@ -160,9 +160,9 @@ namespace PDXplorer.PdxXml
 		}
 
 		/// <summary>
-		/// Assumes exactly three tokens per attribute (name, type, default). A quoted default that
-		/// contains a space, or a token count after the name that is not a multiple of three, makes
-		/// tokens[count] go out of range.
+		/// Takes three tokens per attribute (name, type, default), and the value after a #FIXED
+		/// default as a fourth. A quoted default that contains a space makes tokens[count] go out of
+		/// range.
 		/// </summary>
 		private void AddPDXXmlDTDAttributeEntities(PDXXmlDTDAttributeListEntity pdxXmlDTDAttributeListEntity, string attributeListEntity)
 		{
@@ -175,7 +175,7 @@ namespace PDXplorer.PdxXml
 
 		
 			// For "Property version CDATA #FIXED "1.00"" the tokens after the name are taken in
-			// groups of three, starting with "version CDATA #FIXED".
+			// groups of three, starting with "version CDATA #FIXED", and "1.00" is skipped.
 			for (int index = 1; index < tokens.Length; index += 3)
 			{
 				string	attributeEntityComponentString	= "";
@@ -186,6 +186,10 @@ namespace PDXplorer.PdxXml
 					attributeEntityComponentString	+= " ";					
 				}
 				attributeEntityComponentString			= attributeEntityComponentString.Trim ();
+				if (tokens [index + 2].Trim () == "#FIXED")
+				{
+					++ index;
+				}
 
 				PDXXmlDTDAttributeEntity	pdxXmlDTDAttributeEntity	= this.GetPDXXmlDTDAttributeEntity (attributeEntityComponentString);
 

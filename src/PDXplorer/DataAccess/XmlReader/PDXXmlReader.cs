@@ -102,8 +102,8 @@ namespace PDXplorer.DataAccess.XmlReader
         private void ReadPDXXmlDtd(XmlDocument pdxXmlDocument)
         {
             XmlDocumentType pdxDocumentType = pdxXmlDocument.DocumentType;
-            // A document without a DOCTYPE makes pdxDocumentType null and this line throws.
-            String pdxDTD = pdxDocumentType.InternalSubset;
+            // A document without a DOCTYPE has no declarations to read.
+            String pdxDTD = pdxDocumentType == null ? "" : pdxDocumentType.InternalSubset;
             ConvertPDXDTDStringToAttributeAndElementEntities(pdxDTD);
         }
 
@@ -134,7 +134,7 @@ namespace PDXplorer.DataAccess.XmlReader
         /// </summary>
         private String ProcessDTDElementEntity(String elementEntity)
         {
-            char[] delimiters = { ' ', '\t' };
+            char[] delimiters = { ' ', '\t', '\r', '\n' };
 
             String[] atoms = elementEntity.Split(delimiters);
             String element = atoms[0].Trim();
@@ -157,7 +157,7 @@ namespace PDXplorer.DataAccess.XmlReader
         /// </summary>
         private String ProcessDTDAttributeListEntity(String attributeEntity)
         {
-            char[] delimiters = { ' ', '\t' , '\r' };
+            char[] delimiters = { ' ', '\t' , '\r', '\n' };
 
             String[] atoms = attributeEntity.Split(delimiters);
             String attlist = atoms[0].Trim();
@@ -171,7 +171,8 @@ namespace PDXplorer.DataAccess.XmlReader
                 if (currentAtom == "")
                     continue;
 
-                if (currentAtom[0] == '(')
+                // A group written without spaces, such as "(Yes|No)", opens and closes in one token.
+                if (currentAtom[0] == '(' && currentAtom[currentAtom.Length - 1] != ')')
                 {
                     elementAttributes += currentAtom ;
                     for (int j = i + 1; j < atoms.Length; ++j)
