@@ -1,6 +1,8 @@
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml;
 using PDXComparerUI;
 using PDXplorer.ExportDataManager;
 using PDXplorer.ExportReport;
@@ -39,6 +41,26 @@ namespace PDXplorer.Tests
             Assert.Equal(new[] { "Part Number,Revision,Description,Category", "\"1000\",\"A\",\"Controller board\",\"Assembly\"", "\"2000\",\"B\",\"Resistor\",\"Component\"" },
                 File.ReadAllLines(items, Encoding.UTF8));
             Assert.Equal(new[] { "Component,Component Revision,Quantity,Unit", "\"2000\",\"B\",\"2\",\"EA\"" }, File.ReadAllLines(billOfMaterial, Encoding.UTF8));
+        }
+
+        [Fact]
+        public void GenerateReport_places_the_copied_parent_columns_of_each_child_row_and_sorts_decimal_numbers()
+        {
+            var root = Open(MakePackage("Decimal", edit: xml => xml.Replace("itemIdentifier=\"1000\"", "itemIdentifier=\"2500.5\""))).PDXPackageElement.StandardInstanceElement;
+            string items = Path.Combine(WorkFolder, "PackageItems.csv");
+            var specifications = new XmlDocument();
+            specifications.LoadXml(@"<ExportSpecifications><Spec name=""Package items"" id=""T1"" filename=""PackageItems.csv""><Root name=""ProductDataeXchangePackage"">
+                <Attribute name=""identifier"" header=""Package"" column=""2"" />
+                <Element name=""Items""><Element name=""Item"">
+                  <Attribute name=""itemIdentifier"" header=""Part Number"" sort=""1"" datatype=""numeric"" />
+                  <Attribute name=""revisionIdentifier"" header=""Revision"" />
+                </Element></Element></Root></Spec></ExportSpecifications>");
+
+            ExportSpecificationManager.GetListOfSupportedExportSpecifications();
+            typeof(ExportSpecificationManager).GetMethod("ProcessRoot", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { specifications.DocumentElement });
+            ExportReportManager.GenerateReport("T1", root, root, items);
+
+            Assert.Equal(new[] { "Part Number,Package,Revision", "\"2000\",\"PKG-Decimal\",\"B\"", "\"2500.5\",\"PKG-Decimal\",\"A\"" }, File.ReadAllLines(items, Encoding.UTF8));
         }
     }
 }

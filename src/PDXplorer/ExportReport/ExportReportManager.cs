@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.IO;
@@ -266,7 +267,7 @@ namespace PDXplorer.ExportReport
         /// <summary>
         /// Each selected child adds its cells to the row. By default the first child fills the
         /// current row and every later child gets a new row that starts with a copy of the first
-        /// countOfCols cells (values and headers only). With PivotElementValues or Concatenate, all
+        /// countOfCols cells. With PivotElementValues or Concatenate, all
         /// children write into the same row. With pivoting, templated headers tell the columns
         /// apart; with concatenation, matching headers are merged.
         /// </summary>
@@ -294,6 +295,9 @@ namespace PDXplorer.ExportReport
                         ExportSpecificationReportDataCell mcol = repRow.ExportSpecificationReportDataColumns[crtCol];
                         dcol.CellValue = mcol.CellValue; ;
                         dcol.HeaderValue = mcol.HeaderValue;
+                        dcol.ColumnNumber = mcol.ColumnNumber;
+                        dcol.SortOrder = mcol.SortOrder;
+                        dcol.DataType = mcol.DataType;
                     }
                     // Later children and nested elements write into the newest row.
                     repRow = nwRow;
@@ -512,7 +516,7 @@ namespace PDXplorer.ExportReport
             }
 
             // With no data rows, headers come straight from the specification so the file still
-            // has a header line. Lookup columns are left out here, unlike in data-driven headers.
+            // has a header line, with the same columns and column numbers as data-driven headers.
             if (dSize == 0)
             {
                 List<ExportSpecificationReportElement> reportElements = esRootElement.ReportElements;
@@ -525,13 +529,16 @@ namespace PDXplorer.ExportReport
                     switch (elType)
                     {
                         case "Attribute":
+                        case "Lookup":
                             headCell = report.HeaderRow.AddDataColumn();
                             headCell.HeaderValue = repEl.Header;
+                            headCell.ColumnNumber = (String.IsNullOrEmpty(repEl.Column)) ? -1 : int.Parse(repEl.Column);
                             break;
 
                         case "Constant":
                             headCell = report.HeaderRow.AddDataColumn();
                             headCell.HeaderValue = repEl.Header;
+                            headCell.ColumnNumber = (String.IsNullOrEmpty(repEl.Column)) ? -1 : int.Parse(repEl.Column);
                             break;
 
                         case "Element":
@@ -576,13 +583,16 @@ namespace PDXplorer.ExportReport
                 switch (chElType)
                 {
                     case "Attribute":
+                    case "Lookup":
                         headCell = report.HeaderRow.AddDataColumn();
                         headCell.HeaderValue = mRepEl.Header;
+                        headCell.ColumnNumber = (String.IsNullOrEmpty(mRepEl.Column)) ? -1 : int.Parse(mRepEl.Column);
                         break;
 
                     case "Constant":
                         headCell = report.HeaderRow.AddDataColumn();
                         headCell.HeaderValue = mRepEl.Header;
+                        headCell.ColumnNumber = (String.IsNullOrEmpty(mRepEl.Column)) ? -1 : int.Parse(mRepEl.Column);
                         break;
 
                     case "Element":
@@ -654,9 +664,9 @@ namespace PDXplorer.ExportReport
         }
 
         /// <summary>
-        /// Cells with a ColumnNumber move to that 1-based position, one at a time in their current
-        /// order. A later move can shift an earlier one. A number larger than the cell count makes
-        /// Insert throw. Header cells and data cells are moved by the same rule so their positions
+        /// Cells with a ColumnNumber are taken out, then put back at that 1-based position in
+        /// ascending order, so a later move cannot shift an earlier one. A number larger than the
+        /// cell count makes Insert throw. Header cells and data cells are moved by the same rule so their positions
         /// stay aligned.
         /// </summary>
         private static void RegenerateDataRowsAccordingToColumnNumber(ExportSpecificationReport report)
@@ -681,12 +691,13 @@ namespace PDXplorer.ExportReport
                 }
 
                 int cellCnt = specColCells.Count;
+                specColCells.ForEach(cell => dataRow.ExportSpecificationReportDataColumns.Remove(cell));
+                specColCells = specColCells.OrderBy(cell => cell.ColumnNumber).ToList();
                 for (int ctr6 = 0; ctr6 < cellCnt; ctr6++)
                 {
                     ExportSpecificationReportDataCell cell = specColCells[ctr6];
                     int colNumber = cell.ColumnNumber;
 
-                    dataRow.ExportSpecificationReportDataColumns.Remove(cell);
                     dataRow.ExportSpecificationReportDataColumns.Insert(colNumber - 1, cell);
                 }
             }
@@ -705,12 +716,13 @@ namespace PDXplorer.ExportReport
             }
 
             int sCnt = specCells.Count;
+            specCells.ForEach(cell => headerRow.ExportSpecificationReportDataColumns.Remove(cell));
+            specCells = specCells.OrderBy(cell => cell.ColumnNumber).ToList();
             for (int ctr8 = 0; ctr8 < sCnt; ctr8++)
             {
                 ExportSpecificationReportDataCell cell = specCells[ctr8];
                 int colNumber = cell.ColumnNumber;
 
-                headerRow.ExportSpecificationReportDataColumns.Remove(cell);
                 headerRow.ExportSpecificationReportDataColumns.Insert(colNumber - 1, cell);
             }
         }
@@ -813,8 +825,9 @@ namespace PDXplorer.ExportReport
 
         /// <summary>
         /// Returns true when the left value should move after the right one. "string" uses
-        /// culture-sensitive CompareTo. "numeric" parses as Int32, so empty values sort last as
-        /// Int32.MaxValue, and decimals or non-numbers throw. Any other type never swaps.
+        /// culture-sensitive CompareTo. "numeric" parses as a decimal number with a '.' point, so
+        /// empty values sort last as Decimal.MaxValue, and non-numbers throw. Any other type never
+        /// swaps.
         /// </summary>
         private static bool CompareBasedOnDataType(string iMinus1CellValue, string iCellValue, string dataType)
         {
@@ -829,8 +842,8 @@ namespace PDXplorer.ExportReport
                     break;
 
                 case "numeric":
-                    int iMinus1CellValueInt = (String.IsNullOrEmpty(iMinus1CellValue)) ? Int32.MaxValue : Int32.Parse(iMinus1CellValue);
-                    int iCellValueInt = (String.IsNullOrEmpty(iCellValue)) ? Int32.MaxValue : Int32.Parse(iCellValue);
+                    decimal iMinus1CellValueInt = (String.IsNullOrEmpty(iMinus1CellValue)) ? Decimal.MaxValue : Decimal.Parse(iMinus1CellValue, CultureInfo.InvariantCulture);
+                    decimal iCellValueInt = (String.IsNullOrEmpty(iCellValue)) ? Decimal.MaxValue : Decimal.Parse(iCellValue, CultureInfo.InvariantCulture);
                     if (iMinus1CellValueInt > iCellValueInt)
                     {
                         result = true;
@@ -860,8 +873,8 @@ namespace PDXplorer.ExportReport
         }
 
         /// <summary>
-        /// Headers are written unquoted and unescaped, so a comma or quote in a header changes the
-        /// column layout.
+        /// Headers are written unquoted, but one holding a comma or quote is quoted and escaped like
+        /// a data value, so it keeps the column layout.
         /// </summary>
         private static string ConvertExportSpecificationReportHeaderRowToCsv(ExportSpecificationReportDataRow headerRow)
         {
@@ -876,7 +889,8 @@ namespace PDXplorer.ExportReport
                 }
 
                 ExportSpecificationReportDataCell dataCell = specCells[ctrCols];
-                builder.Append(dataCell.HeaderValue);
+                bool quoted = dataCell.HeaderValue != null && dataCell.HeaderValue.IndexOfAny(new[] { ',', '"' }) != -1;
+                builder.Append(quoted ? "\"" + EscapeCellValue(dataCell.HeaderValue) + "\"" : dataCell.HeaderValue);
             }
             return builder.ToString();
         }
