@@ -79,6 +79,37 @@ namespace PDXplorer.Tests
         }
 
         [Fact]
+        public void A_recursive_content_model_without_IDs_loads_on_demand()
+        {
+            IPC257xStandard standard = IPC257xStandard.Create();
+            IPC257xStandardInstanceElement root = standard.GetProductDataeXchangePackageElement(MakePackage("Recursive", edit: xml => xml.Replace("<!ELEMENT BillOfMaterialItem EMPTY>", "<!ELEMENT BillOfMaterialItem (BillOfMaterialItem*)>")));
+            IPC257xStandardInstanceElement billOfMaterial = root.IPC257xStandardInstanceChildElements[0].IPC257xStandardInstanceChildElements[0].IPC257xStandardInstanceChildElements[0];
+
+            Assert.False(billOfMaterial.IPC257xStandardDTDElement.IsIDElementOrHasAnyChildIDElements());
+            Assert.False(billOfMaterial.ChildElementsLoaded);
+        }
+
+        [Fact]
+        public void Editing_renumbers_a_child_moved_later_and_drops_deleted_IDs_from_references_and_copies()
+        {
+            IPC257xStandardInstanceElement root = IPC257xStandard.Create().GetProductDataeXchangePackageElement(MakePackage("Originated", edit: xml => xml
+                .Replace("identifier CDATA #REQUIRED description", "identifier CDATA #REQUIRED originatedByContactUniqueIdentifier IDREF #IMPLIED description")
+                .Replace("description=\"Test package\"", "description=\"Test package\" originatedByContactUniqueIdentifier=\"C-1\"")));
+            IPC257xStandardInstanceElement items = root.IPC257xStandardInstanceChildElements[0];
+            IPC257xStandardInstanceElement assembly = items.IPC257xStandardInstanceChildElements[0], resistor = items.IPC257xStandardInstanceChildElements[1];
+
+            items.Reposition(assembly, 1);
+            Assert.Same(resistor, items.IPC257xStandardInstanceChildElements[0]);
+            Assert.Equal(new[] { 0, 1 }, new[] { resistor.Sequence, assembly.Sequence });
+
+            root.IPC257xStandardInstanceChildElements[1].Delete();
+            Assert.Equal("", root.IPC257xStandardInstanceAttributes["originatedByContactUniqueIdentifier"].AttributeValue);
+
+            root.Copy();
+            Assert.False(Field<IPC257xStandardIDElements>(root, "ipc257xStandardIDElements").DoesIDElementExist("Contact", "contactUniqueIdentifier", "C-1"));
+        }
+
+        [Fact]
         public void Collections_find_attributes_by_name_and_insert_at_the_end()
         {
             IPC257xStandardInstanceElement root = IPC257xStandard.Create().GetProductDataeXchangePackageElement(MakePackage("A"));

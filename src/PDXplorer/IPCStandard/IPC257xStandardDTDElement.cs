@@ -51,14 +51,20 @@ namespace PDXplorer.IPCStandard
 		#endregion
 
 		/// <summary>
-		/// Recursive depth-first search through child elements. A DTD whose content models form a
-		/// cycle without any ID element would recurse until the stack overflows.
+		/// Recursive depth-first search through child elements. Each element is searched once, so
+		/// content models that form a cycle end the search.
 		/// </summary>
-		public bool IsIDElementOrHasAnyChildIDElements()
+		public bool IsIDElementOrHasAnyChildIDElements(System.Collections.Generic.HashSet<IPC257xStandardDTDElement> searchedElements = null)
 		{
 			if (isIDElement == true)
 			{
 				return true;
+			}
+
+			searchedElements = searchedElements ?? new System.Collections.Generic.HashSet<IPC257xStandardDTDElement>();
+			if (!searchedElements.Add(this))
+			{
+				return false;
 			}
 
 			int ipc258xStandardDTDChildElementsCount = this.ipc257xStandardDTDChildElements.Count;
@@ -68,7 +74,7 @@ namespace PDXplorer.IPCStandard
 				IPC257xStandardDTDChildElement ipc258xStandardDTDChildElement = this.ipc257xStandardDTDChildElements[ipc258xStandardDTDChildElementIndex];
 				IPC257xStandardDTDElement ipc258xStandardDTDElement = ipc258xStandardDTDChildElement.IPC257xStandardDTDElement;
 
-				if (ipc258xStandardDTDElement.IsIDElementOrHasAnyChildIDElements() == true)
+				if (ipc258xStandardDTDElement.IsIDElementOrHasAnyChildIDElements(searchedElements) == true)
 				{
 					return true;
 				}

@@ -181,9 +181,12 @@ namespace PDXplorer.IPCStandard
 				IPC257xStandardDTDChildElement ipc257xStandardDTDChildElement = new IPC257xStandardDTDChildElement();
 
 				ipc257xStandardDTDChildElement.Occurrence = childElementOccurrence;
-				// If a child name is not declared as an element, GetIPC257xStandardDTDElement
-				// returns null, and the next line throws.
+				// A child name that is not declared as an element gets no child entry.
 				ipc257xStandardDTDChildElement.IPC257xStandardDTDElement = this.GetIPC257xStandardDTDElement(childElementName);
+				if (ipc257xStandardDTDChildElement.IPC257xStandardDTDElement == null)
+				{
+					continue;
+				}
 				// An element used by several parents keeps only the last parent assigned here.
 				ipc257xStandardDTDChildElement.IPC257xStandardDTDElement.ParentDTDElement = ipc257xStandardDTDElement;
 				ipc257xStandardDTDElement.IPC257xStandardDTDChildElements.Add(ipc257xStandardDTDChildElement);

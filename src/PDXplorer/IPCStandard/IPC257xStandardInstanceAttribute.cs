@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 
 namespace PDXplorer.IPCStandard
@@ -66,12 +67,13 @@ namespace PDXplorer.IPCStandard
       // validation runs, so the checks below see the final values of the sibling attributes.
       set
       {
+        string oldAttributeValue = this.attributeValue;
         this.attributeValue = value;
 
         if (this.ipc257xStandardDTDAttribute.AttributeDisplayType == "Lookup" && this.attributeValue == "") 
           this.BlankTargetAttributeValueNull();
 
-        this.EnforceReferentialIntegrity();
+        this.EnforceReferentialIntegrity(oldAttributeValue);
 
         this.ipc257xStandardInstanceElement.ElementDisplayName = ElementEntityDescriptor.GetElementDisplayName(this.ipc257xStandardInstanceElement);
 
@@ -118,7 +120,7 @@ namespace PDXplorer.IPCStandard
         this.ValidateIDAttribute();
     }
 
-    void EnforceReferentialIntegrity()
+    void EnforceReferentialIntegrity(string oldAttributeValue)
     {
       // The match is on "Yes" only; any other value, including empty, disables reference
       // propagation.
@@ -145,8 +147,8 @@ namespace PDXplorer.IPCStandard
 
         // This reads the element's current value of the key attribute before the IDREF elements
         // are updated, and passes it as the old value alongside the new one. When this attribute
-        // is itself the key, the field was already overwritten above, so old and new are equal.
-        string oldAttributeName = this.ipc257xStandardInstanceElement.IPC257xStandardInstanceAttributes[referentialIntegrityAttribute].AttributeValue;
+        // is itself the key, its field is already overwritten, so the value before the set is used.
+        string oldAttributeName = referentialIntegrityAttribute == this.attributeName ? oldAttributeValue : this.ipc257xStandardInstanceElement.IPC257xStandardInstanceAttributes[referentialIntegrityAttribute].AttributeValue;
 
         this.ipc257xStandardIDREFElements.EnforceReferentialIntegrity(element, referentialIntegrityAttribute, oldAttributeName, this.attributeValue);
       }
@@ -357,10 +359,11 @@ namespace PDXplorer.IPCStandard
               if (errorMessage == "Missing ID")
               {
                 // Only the first "Missing ID" error is removed, then the scan stops, so the loop
-                // bound captured before removal is never overrun. Clearing HasMissingID here
-                // assumes this one error was the element's only unresolved reference.
+                // bound captured before removal is never overrun. HasMissingID stays set while
+                // another attribute of the element still has an unresolved reference.
                 ipc257xStandardInstanceAttribute.Validation.ValidationErrors.RemoveAt(k);
-                ipc257xStandardInstanceElement.HasMissingID = false;
+                ipc257xStandardInstanceElement.HasMissingID = Enumerable.Range(0, idrefAttributesCount).Any(a =>
+                  ipc257xStandardInstanceElement.IPC257xStandardInstanceAttributes[a].Validation.ValidationErrors.Any(error => error.ErrorMessage == "Missing ID"));
                 break;
               }
             }

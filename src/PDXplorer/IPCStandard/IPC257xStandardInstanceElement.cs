@@ -428,6 +428,8 @@ namespace PDXplorer.IPCStandard
                 IPC257xStandardInstanceElement copiedInstanceElement = ipc257xStandardInstanceElement.Copy(tmpIPC257xStandardDTDElements,tmpIPC257xStandardIDElements, tmpIPC257xStandardIDREFElements);
                 copiedInstanceElement.Sequence = ipc257xStandardInstanceElement.Sequence;
                 copiedIPC257xStandardInstanceElement.DeletedIPC257xStandardChildInstanceElements.Add(copiedInstanceElement);
+                // A deleted copy is no live ID or IDREF element.
+                copiedIPC257xStandardInstanceElement.RemoveChildInstanceElementFromIDAndIDREFElements(copiedInstanceElement);
                 copiedInstanceElement.ParentElement = copiedIPC257xStandardInstanceElement;
             }
         }
@@ -501,6 +503,8 @@ namespace PDXplorer.IPCStandard
                 IPC257xStandardInstanceElement copiedInstanceElement = ipc257xStandardInstanceElement.Copy();
                 copiedInstanceElement.Sequence = ipc257xStandardInstanceElement.Sequence;
                 copiedIPC257xStandardInstanceElement.DeletedIPC257xStandardChildInstanceElements.Add(copiedInstanceElement);
+                // A deleted copy is no live ID or IDREF element.
+                copiedIPC257xStandardInstanceElement.RemoveChildInstanceElementFromIDAndIDREFElements(copiedInstanceElement);
                 copiedInstanceElement.ParentElement = copiedIPC257xStandardInstanceElement;
             }
         }
@@ -570,14 +574,17 @@ namespace PDXplorer.IPCStandard
         }
 
         /// <summary>
-        /// Moves a live child to a new index and renumbers Sequence values. Children at or after
-        /// newPosition shift up by one, the moved child takes newPosition, and deleted siblings
-        /// after its old position shift down by one. For example, with live Sequence values 0, 1,
-        /// 2, moving the element at 2 to 0 gives the others 1 and 2 and the moved one 0.
+        /// Moves a live child to a new index and renumbers Sequence values. Moving it earlier,
+        /// children at or after newPosition shift up by one; moving it later, children after its
+        /// old position up to newPosition shift down by one. The moved child takes newPosition,
+        /// and deleted siblings after its old position shift down by one. For example, with live
+        /// Sequence values 0, 1, 2, moving the element at 2 to 0 gives the others 1 and 2 and the
+        /// moved one 0.
         /// </summary>
         public void Reposition(IPC257xStandardInstanceElement elementCausingReposition, int newPosition)
         {
             int oldPosition = elementCausingReposition.Sequence;
+            int movedIndex = -1;
             int count = this.ipc257xStandardInstanceChildElements.Count;
             for (int i = 0; i < count; i++)
             {
@@ -585,17 +592,23 @@ namespace PDXplorer.IPCStandard
                 int childSequence = childInstanceElement.Sequence;
                 // The moved element can also pass this test. It is bumped here first, and its
                 // Sequence is then set to newPosition below.
-                if (childSequence >= newPosition)
+                if (childSequence >= newPosition && newPosition <= oldPosition)
                 {
                     childInstanceElement.Sequence = childSequence + 1;
                 }
+                else if (childSequence > oldPosition && childSequence <= newPosition)
+                {
+                    childInstanceElement.Sequence = childSequence - 1;
+                }
                 if (childInstanceElement.Equals(elementCausingReposition))
                 {
-                    ipc257xStandardInstanceChildElements.RemoveAt(i);
-                    ipc257xStandardInstanceChildElements.Insert(newPosition, childInstanceElement);
-                    childInstanceElement.Sequence = newPosition;
+                    movedIndex = i;
                 }
             }
+            // The list is changed only after the loop, so no child is skipped.
+            ipc257xStandardInstanceChildElements.RemoveAt(movedIndex);
+            ipc257xStandardInstanceChildElements.Insert(newPosition, elementCausingReposition);
+            elementCausingReposition.Sequence = newPosition;
             // Deleted siblings keep a Sequence in the same numbering as live ones, so they are
             // shifted too. This keeps an undelete landing near its former place.
             int deletedCount = this.DeletedIPC257xStandardChildInstanceElements.Count;
@@ -676,9 +689,10 @@ namespace PDXplorer.IPCStandard
                     // registries, so lookups no longer find IDs inside the deleted branch.
                     this.RemoveChildInstanceElementFromIDAndIDREFElements(childInstanceElement);
 
-                    // Only deleting an ID element can leave references dangling. Those references
-                    // are first flagged as "Missing ID", then their values are cleared.
-                    if (elementToBeDeleted.IPC257xStandardDTDElement.IsIDElement)
+                    // Only deleting an ID element, or an element that can hold one, can leave
+                    // references dangling. Those references are first flagged as "Missing ID",
+                    // then their values are cleared.
+                    if (elementToBeDeleted.IPC257xStandardDTDElement.IsIDElementOrHasAnyChildIDElements())
                     {
                         this.ValidateIDREFElements();
                         this.RemoveIDREFValues();
