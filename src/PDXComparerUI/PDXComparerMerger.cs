@@ -233,14 +233,15 @@ namespace PDXComparerUI
         /// <param name="secondFileElement">The second file element.</param>
         private static void MergeSecondFileToFirstFile(PDXComparerUIElement firstFileElement, PDXComparerUIElement secondFileElement)
         {
-            // A master root that does not match by name gets no values from the second file.
+            // A master root that does not match by name stops the merge before any value is
+            // added, so the master tree is left as it was.
             PDXComparerUIElement matchedElement = PDXComparerCompareUtility.MatchRootElement(firstFileElement, secondFileElement);
-            if (matchedElement != null)
+            if (matchedElement == null)
             {
-                AddAttributeValues(firstFileElement, matchedElement);
+                throw new ApplicationException("Root Elements Must Match");
             }
+            AddAttributeValues(firstFileElement, matchedElement);
 
-            // Called even when no match was found; children are then matched against null.
             BuildChildElements(firstFileElement, matchedElement);
         }
 

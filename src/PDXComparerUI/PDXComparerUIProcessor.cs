@@ -86,9 +86,8 @@ namespace PDXComparerUI
 			// ImageList key lookup ignores case, so the mixed-case keys still find the lower-cased
 			// entries.
 			int index = treeViewNavigation.ImageList.Images.IndexOfKey(valueKey);
-			// Index 0 is treated as not found too, so the first image in the list is never
-			// returned unless it is the default.
-			if (index > 0)
+			// IndexOfKey gives -1 for a key that is not in the list.
+			if (index >= 0)
 			{
 				return index;
 			}

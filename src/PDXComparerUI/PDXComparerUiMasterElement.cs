@@ -56,7 +56,7 @@ namespace PDXComparerUI
 
         public override string ToString()
         {
-            return PDXPackageElement.ToString();
+            return PDXPackageElement == null ? string.Empty : PDXPackageElement.ToString();
         }
     }
 }
