@@ -232,8 +232,9 @@ namespace PDXplorer
                 }
 
                 // On failure the message appears as error status, which keeps the rotating
-                // messages from replacing it.
+                // messages from replacing it, and Open stays available for another package.
                 SetStatusErrorText(exception.Message);
+                openFileTSB.Enabled = true;
             }
         }
 
@@ -2090,7 +2091,8 @@ namespace PDXplorer
                     }
                     catch
                     {
-                        
+                        MessageBox.Show(string.Format(PDXComparerUIProcessor.GetUIText("FileDialog", "Error copying {0}"), Path.GetFileName(saveDialog.FileName)),
+                            PDXComparerUIProcessor.GetUIText("FileDialog", "File Copy Error"), MessageBoxButtons.OK);
                     }
                 }
 
@@ -2157,11 +2159,11 @@ namespace PDXplorer
                        
                     MessageBox.Show(folderSaveStatus, fileNameUi, MessageBoxButtons.OK);
                 }
-                catch
+                catch (Exception exception)
                 {
-                    // Errors are written only to the console, so the user sees no summary when an
-                    // exception escapes the copy loop.
+                    // An exception that escapes the copy loop is shown instead of the summary.
                     Console.WriteLine("Error while extracting files in group.");
+                    MessageBox.Show(exception.Message, PDXComparerUIProcessor.GetUIText("FileDialog", "File Copy Error"), MessageBoxButtons.OK);
                 }
             }
 
@@ -2210,6 +2212,11 @@ namespace PDXplorer
             for (int i = 0; i < count; i++)
             {
                 var uri = attachment.GetAttributeValueAt("universalResourceIdentifier", i);
+                // An attachment missing from this package holds the "<null>" placeholder and no file.
+                if (uri == "<null>")
+                {
+                    continue;
+                }
                 var fileIdentifier = attachment.GetAttributeValueAt("fileIdentifier", i);
                 var tempFolder =
                     PDXComparerUIProcessor.GetPDXPackageTempDirectoryAt(i);
@@ -2232,13 +2239,12 @@ namespace PDXplorer
                                         MessageBoxIcon.None,
                                         // the second button (No) is the default, so pressing Enter does not replace the file
                                         MessageBoxDefaultButton.Button2);
-                            // Declining a replacement returns 0 at once. Remaining packages for
-                            // this attachment are skipped, and copies already made in this call
-                            // are not counted.
+                            // Declining a replacement returns at once with the copies already made
+                            // in this call. Remaining packages for this attachment are skipped.
                             if (result != DialogResult.Yes)
                             {
                                 // take no further action
-                                return 0;
+                                return copyCounter;
                             }
                         }
                         // Overwrite is true because an existing target was either absent or its

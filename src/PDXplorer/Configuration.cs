@@ -36,21 +36,23 @@ namespace PDXplorer
             {
                 string msgText = "This path or file does not exist:" + Environment.NewLine + "  " + xmlPath + "Configuration.xml" + Environment.NewLine + "Application must close.";
                 MessageBox.Show(msgText, "PDXplorer Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // Application.Exit does not stop this constructor; rootNode stays null, so a later
-                // GetFileName call throws.
+                // Application.Exit does not stop this constructor, and rootNode would stay null, so
+                // the process ends here as the message says.
                 Application.Exit();
+                Environment.Exit(1);
             }
         }
 
         /// <summary>
-        /// Returns the full path for the first child whose "name" matches, or null when none
-        /// matches; every child must carry a "name" attribute.
+        /// Returns the full path for the first child element whose "name" matches, or null when
+        /// none matches; comments among the children are passed over, and every child element
+        /// must carry a "name" attribute.
         /// </summary>
         public string GetFileName(string name) 
         {
             for (int i = 0; i < rootNode.ChildNodes.Count; i++) 
             {
-                if (rootNode.ChildNodes[i].Attributes["name"].Value == name) 
+                if (rootNode.ChildNodes[i].NodeType == XmlNodeType.Element && rootNode.ChildNodes[i].Attributes["name"].Value == name) 
                 {
                     string filename = "";
                     // Help is resolved against the application folder; every other entry is

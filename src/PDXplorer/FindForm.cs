@@ -126,6 +126,9 @@ namespace PDXplorer
             }
             catch
             {
+                // The controls are restored before the error goes on to the caller.
+                SearchingStatus(false);
+                throw;
             }
 
             SearchingStatus(false);
@@ -146,6 +149,8 @@ namespace PDXplorer
             if (searching) btnFindCancel.Text = dlgText.GetUIText("FindDialog", "Stop");
             else btnFindCancel.Text = dlgText.GetUIText("FindDialog", "Close");
             txtFind.Enabled = !searching;
+            // Find Next is off while a search runs, so Enter or a click cannot start another.
+            btnFindNext.Enabled = !searching && txtFind.Text.Length > 0;
         }
 
         // Look for text in any element name or attribute value

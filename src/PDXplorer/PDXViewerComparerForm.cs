@@ -178,6 +178,9 @@ namespace PDXplorer
             {
                 m_log.Error(ex.Message);
                 SetStatusErrorText(ex.Message);
+                // The handler is attached again, once, whether or not BuildTreeView got to it.
+                treeViewNavigation.AfterSelect -= new TreeViewEventHandler(treeViewNavigation_AfterSelect);
+                treeViewNavigation.AfterSelect += new TreeViewEventHandler(treeViewNavigation_AfterSelect);
             }
         }
 
@@ -199,6 +202,8 @@ namespace PDXplorer
             {
                 treeViewNavigation.Nodes[i].Expand();
             }
+            // Removing first keeps the handler attached once, whichever caller rebuilt the tree.
+            treeViewNavigation.AfterSelect -= new TreeViewEventHandler(treeViewNavigation_AfterSelect);
             treeViewNavigation.AfterSelect += new TreeViewEventHandler(treeViewNavigation_AfterSelect);
             treeViewNavigation.SelectedNode = treeViewNavigation.Nodes[0];
             treeViewNavigation.Focus();
@@ -802,6 +807,8 @@ namespace PDXplorer
                     if (attribName == "universalResourceIdentifier" && attributeValue != "<null>")
                     {
                         valueCell = AddAttributesDataGridViewLinkCell(comparerUIElement,countOfAttributeValueCells, attributeValue);
+                        // One handler per grid, however many link cells it holds.
+                        attributesGridView.CellContentClick -= new DataGridViewCellEventHandler(attributesGridView_CellContentClick);
                         attributesGridView.CellContentClick += new DataGridViewCellEventHandler(attributesGridView_CellContentClick);
                     }
                     else
@@ -1072,8 +1079,11 @@ namespace PDXplorer
             {
                 DataGridView dataGridView = (DataGridView)control;
                 DataGridViewCell currentCell = dataGridView.CurrentCell;
-                PDXComparerDataGridViewLinkCell comparerCell = (PDXComparerDataGridViewLinkCell)currentCell;
-                ViewFileAttachment(comparerCell);
+                PDXComparerDataGridViewLinkCell comparerCell = currentCell as PDXComparerDataGridViewLinkCell;
+                if (comparerCell != null)
+                {
+                    ViewFileAttachment(comparerCell);
+                }
             }
         }
 
@@ -1084,8 +1094,11 @@ namespace PDXplorer
             {
                 DataGridView dataGridView = (DataGridView)control;
                 DataGridViewCell currentCell = dataGridView.CurrentCell;
-                PDXComparerDataGridViewLinkCell comparerCell = (PDXComparerDataGridViewLinkCell)currentCell;
-                FileAttachmentSaveAs(comparerCell);
+                PDXComparerDataGridViewLinkCell comparerCell = currentCell as PDXComparerDataGridViewLinkCell;
+                if (comparerCell != null)
+                {
+                    FileAttachmentSaveAs(comparerCell);
+                }
             }
         }
 
@@ -1141,6 +1154,8 @@ namespace PDXplorer
                     }
                     catch
                     {
+                        var ags = String.Format(PDXComparerUIProcessor.GetUIText("FileDialog", "Error copying {0}"), Path.GetFileName(savefileDialog1.FileName));
+                        MessageBox.Show(ags, PDXComparerUIProcessor.GetUIText("FileDialog", "File Copy Error"), MessageBoxButtons.OK);
                     }
                 }
                 savefileDialog1.Dispose();
@@ -1195,9 +1210,10 @@ namespace PDXplorer
                     MessageBox.Show(statusText, PDXComparerUIProcessor.GetUIText("FileDialog", "Files Saved"),MessageBoxButtons.OK); 
                     
                 }
-                catch
+                catch (Exception ex)
                 {
                     Console.WriteLine("Error while extracting files in group.");
+                    MessageBox.Show(ex.Message, PDXComparerUIProcessor.GetUIText("FileDialog", "File Copy Error"), MessageBoxButtons.OK);
                 } 
             }
             folderDlg.Dispose();
@@ -1232,6 +1248,11 @@ namespace PDXplorer
             for (int index = 0; index < openedFileCount; index++)
             {
                 string uri = attachment.GetAttributeValueAt("universalResourceIdentifier", index);
+                // An attachment missing from this package holds the "<null>" placeholder and no file.
+                if (uri == "<null>")
+                {
+                    continue;
+                }
                 string fileId = attachment.GetAttributeValueAt("fileIdentifier", index);
                 string tempFolder = PDXComparerUIProcessor.GetPDXPackageTempDirectoryAt(index);
                 string sourceLocalFileName = GetFullPathToLocalAttachment(uri, fileId, tempFolder);
@@ -1250,7 +1271,7 @@ namespace PDXplorer
                             var decision = MessageBox.Show(confirmation, PDXComparerUIProcessor.GetUIText("FileDialog", "Replace File"), MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button2);
                             if (decision != DialogResult.Yes)
                             {
-                                return 0;
+                                return fileCount;
                             }
                         }
                         File.Copy(sourceLocalFileName, targetFileName, true);

@@ -71,10 +71,10 @@ namespace PDXplorer
         if (m_log.IsErrorEnabled)
         {
           m_log.Error(String.Format("Error when searching for text {0}", ex.ToString()));
-          // The rethrow skips the reset after the try block, so the controls are restored here.
-          SearchingStatus(false);
-          throw;
         }
+        // The rethrow skips the reset after the try block, so the controls are restored here.
+        SearchingStatus(false);
+        throw;
       }
 
       SearchingStatus(false);

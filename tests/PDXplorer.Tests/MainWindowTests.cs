@@ -202,6 +202,9 @@ namespace PDXplorer.Tests
             Call(viewer, "AddPackagesToCompare", Opened(MakePackage("B", quantity: "3")));
             navTv.SelectedNode = Node(0, 1);
             Assert.False(Button("exportDataTSB").Enabled);
+
+            Call(viewer, "AddPackagesToCompare", MakeBrokenPackage());
+            Assert.True(Button("openFileTSB").Enabled);
         }
     }
 }

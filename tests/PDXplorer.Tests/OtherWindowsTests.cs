@@ -13,6 +13,7 @@ namespace PDXplorer.Tests
             using (var form = new PDXViewerComparerForm(new string[0]))
             {
                 Call(form, "AddPackagesToCompare", Opened(MakePackage("A")));
+                Call(form, "AddPackagesToCompare", MakeBrokenPackage());
 
                 TreeView tree = Field<TreeView>(form, "treeViewNavigation");
                 Assert.Equal("ProductDataeXchangePackage", tree.Nodes[0].Text);
@@ -20,6 +21,11 @@ namespace PDXplorer.Tests
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 var summary = (DataGridView)((SplitContainer)Field<TableLayoutPanel>(form, "tableLayoutPanel2").GetControlFromPosition(0, 1)).Panel1.Controls[0];
                 Assert.Equal(new[] { "1000", "2000" }, new[] { summary.Rows[0].Cells[0].Value, summary.Rows[1].Cells[0].Value });
+
+                summary.CurrentCell = summary.Rows[0].Cells[0];
+                form.ActiveControl = summary;
+                Call(form, "btnFileView_Click", null, System.EventArgs.Empty);
+                Call(form, "btnFileExport_Click", null, System.EventArgs.Empty);
             }
         }
 
@@ -39,6 +45,8 @@ namespace PDXplorer.Tests
 
             Assert.Equal("2000 Rev B", selected.Text);
             Assert.Equal("Found 1", Field<Label>(findForm, "lblStatus").Text);
+            Call(findForm, "SearchingStatus", true);
+            Assert.False(Field<Button>(findForm, "btnFindNext").Enabled);
             findForm.Dispose();
         }
     }

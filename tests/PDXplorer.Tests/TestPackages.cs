@@ -73,6 +73,16 @@ namespace PDXplorer.Tests
             return package;
         }
 
+        /// <summary>
+        /// A .pdx file that is no zip archive, so opening it fails.
+        /// </summary>
+        protected static string MakeBrokenPackage()
+        {
+            string package = Path.Combine(WorkFolder, "Broken.pdx");
+            File.WriteAllText(package, "not a package");
+            return package;
+        }
+
         protected PDXComparerUIMasterElement Open(string package)
         {
             openedPackages.Add(package);
