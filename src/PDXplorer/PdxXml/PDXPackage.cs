@@ -52,12 +52,12 @@ namespace PDXplorer.PdxXml
 			pdxPackage.absolutePDXPackageFileName	= absolutePDXPackageFileName;
             
             // Do dll unzip
-            SharpZibLibUtil.ExtractPDX(absolutePDXPackageFileName, null, pdxPackage.PDXDirectory);
+            SharpZipLibUtil.ExtractPDX(absolutePDXPackageFileName, null, pdxPackage.PDXDirectory);
             // The extractor reports the pdx.xml path and the attachment list through static
             // properties, so these reads must come right after ExtractPDX and before any other
             // extraction.
-            pdxPackage.absolutePDXXmlFileName			= SharpZibLibUtil.AbsolutePathOfPdxXmlFile;
-            pdxPackage.SetAttachments(SharpZibLibUtil.PdxPackageAttachments);
+            pdxPackage.absolutePDXXmlFileName			= SharpZipLibUtil.AbsolutePathOfPdxXmlFile;
+            pdxPackage.SetAttachments(SharpZipLibUtil.PdxPackageAttachments);
             
             // This runs after the unzip because it parses the extracted pdx.xml.
             pdxPackage.SetPDXXmlFile();

@@ -7,7 +7,7 @@ namespace SharpZipLibWrapper
     using ICSharpCode.SharpZipLib.Core;
     using System.IO;
 
-    public class SharpZibLibUtil
+    public class SharpZipLibUtil
     {
         private static string m_absolutePatheOfPdxXmlFile = null;
 
