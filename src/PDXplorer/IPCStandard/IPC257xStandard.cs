@@ -31,8 +31,7 @@ namespace PDXplorer.IPCStandard
 
         public static IPC257xStandard Create()
         {
-            IPC257xStandard ipc257xStandard = new IPC257xStandard();
-            return ipc257xStandard;
+            return new IPC257xStandard();
         }
 
         public IPC257xStandardInstanceElement GetProductDataeXchangePackageElement(string absolutePDXPackageFileName)
@@ -305,24 +304,24 @@ namespace PDXplorer.IPCStandard
 
                     if (uri.IsFile)
                     {
-                        string path3 = "";
+                        string fileNameWithIdentifier = "";
                         string fileName = universalResourceIdentifier.Replace("file://", "");
                         string fileIdentifier = ipc257xStandardInstanceElement.GetAttributeValue("fileIdentifier");
                         
                         fileName = absoluteDirectoryNameOfPDXPackage + fileName;
                         if (fileIdentifier != "")
                         {
-                            path3 = fileIdentifier + "." + universalResourceIdentifier;
-                            path3 = absoluteDirectoryNameOfPDXPackage + path3;
+                            fileNameWithIdentifier = fileIdentifier + "." + universalResourceIdentifier;
+                            fileNameWithIdentifier = absoluteDirectoryNameOfPDXPackage + fileNameWithIdentifier;
                         }
 
                         if (System.IO.File.Exists(fileName))
                         {
                             pdxPackage.PDXFileAttachments.Add(fileName);
                         }
-                        else if (System.IO.File.Exists(path3))
+                        else if (System.IO.File.Exists(fileNameWithIdentifier))
                         {
-                            pdxPackage.PDXFileAttachments.Add(path3);
+                            pdxPackage.PDXFileAttachments.Add(fileNameWithIdentifier);
                         }
                     }
                 }

@@ -215,13 +215,13 @@ namespace PDXplorer.IPCStandard
 
 				ipc257xStandardDTDLookupElement.ElementName = targetElementName;
 
-				int ipc258xLookupAttributesCount = lookupElement.IPC257xStandardDTDLookupAttributes.Count;
+				int ipc257xLookupAttributesCount = lookupElement.IPC257xStandardDTDLookupAttributes.Count;
 
-				for (int ipc257xLookupAttributeIndex = 0; ipc257xLookupAttributeIndex < ipc258xLookupAttributesCount; ipc257xLookupAttributeIndex++)
+				for (int ipc257xLookupAttributeIndex = 0; ipc257xLookupAttributeIndex < ipc257xLookupAttributesCount; ipc257xLookupAttributeIndex++)
 				{
-					IPC257xStandardDTDLookupAttribute ipc258xLookupAttribute = lookupElement.IPC257xStandardDTDLookupAttributes[ipc257xLookupAttributeIndex];
-					string sourceAttributeName = ipc258xLookupAttribute.SourceAttributeName;
-					string targetAttributeName = ipc258xLookupAttribute.TargetAttributeName;
+					IPC257xStandardDTDLookupAttribute ipc257xLookupAttribute = lookupElement.IPC257xStandardDTDLookupAttributes[ipc257xLookupAttributeIndex];
+					string sourceAttributeName = ipc257xLookupAttribute.SourceAttributeName;
+					string targetAttributeName = ipc257xLookupAttribute.TargetAttributeName;
 					IPC257xStandardDTDLookupAttribute ipc257xStandardDTDLookupAttribute = new IPC257xStandardDTDLookupAttribute();
 
 					ipc257xStandardDTDLookupAttribute.SourceAttributeName = sourceAttributeName;

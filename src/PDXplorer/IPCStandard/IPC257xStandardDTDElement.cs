@@ -67,14 +67,14 @@ namespace PDXplorer.IPCStandard
 				return false;
 			}
 
-			int ipc258xStandardDTDChildElementsCount = this.ipc257xStandardDTDChildElements.Count;
+			int ipc257xStandardDTDChildElementsCount = this.ipc257xStandardDTDChildElements.Count;
 
-			for (int ipc258xStandardDTDChildElementIndex = 0; ipc258xStandardDTDChildElementIndex < ipc258xStandardDTDChildElementsCount; ipc258xStandardDTDChildElementIndex++)
+			for (int ipc257xStandardDTDChildElementIndex = 0; ipc257xStandardDTDChildElementIndex < ipc257xStandardDTDChildElementsCount; ipc257xStandardDTDChildElementIndex++)
 			{
-				IPC257xStandardDTDChildElement ipc258xStandardDTDChildElement = this.ipc257xStandardDTDChildElements[ipc258xStandardDTDChildElementIndex];
-				IPC257xStandardDTDElement ipc258xStandardDTDElement = ipc258xStandardDTDChildElement.IPC257xStandardDTDElement;
+				IPC257xStandardDTDChildElement ipc257xStandardDTDChildElement = this.ipc257xStandardDTDChildElements[ipc257xStandardDTDChildElementIndex];
+				IPC257xStandardDTDElement ipc257xStandardDTDElement = ipc257xStandardDTDChildElement.IPC257xStandardDTDElement;
 
-				if (ipc258xStandardDTDElement.IsIDElementOrHasAnyChildIDElements(searchedElements) == true)
+				if (ipc257xStandardDTDElement.IsIDElementOrHasAnyChildIDElements(searchedElements) == true)
 				{
 					return true;
 				}
