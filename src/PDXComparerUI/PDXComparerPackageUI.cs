@@ -19,8 +19,7 @@ namespace PDXComparerUI
             get
             {
                 var fileInfo = new FileInfo(AbsolutePDXPackagePath);
-                string fileName = Path.GetFileNameWithoutExtension(fileInfo.Name);
-                return fileName;
+                return Path.GetFileNameWithoutExtension(fileInfo.Name);
             }
         }
 

@@ -97,8 +97,7 @@ namespace PDXComparerUI
 
 		public static string GetUIText(string lookupGroup, string lookupName)
 		{
-			var uiText = PDXComparerUI.UITextLookup.GetUIText(lookupGroup, lookupName);
-			return uiText;
+			return PDXComparerUI.UITextLookup.GetUIText(lookupGroup, lookupName);
 		}
 
 		/// <summary>
@@ -426,8 +425,7 @@ namespace PDXComparerUI
 		public static string GetPDXPackageTempDirectoryAt(int valueNo)
 		{
 			var pdxComparerUIPackage = m_pdxComparerPackagesUI[valueNo];
-			var result = pdxComparerUIPackage.PDXPackageTemporaryFolder;
-			return result;
+			return pdxComparerUIPackage.PDXPackageTemporaryFolder;
 		}
 
 		/// <summary>

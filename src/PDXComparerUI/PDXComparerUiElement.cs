@@ -253,8 +253,7 @@ namespace PDXComparerUI
                 return null;
             }
 
-            string value = uiAttribute.GetAttributeValueAt(openedFileIndex);
-            return value;
+            return uiAttribute.GetAttributeValueAt(openedFileIndex);
         }
 
         public List<PDXComparerUIAttribute> GetAttributesByAttributeName(string[] attributeNames)
@@ -276,8 +275,7 @@ namespace PDXComparerUI
 
         internal PDXComparerUIAttribute GetAttributeByAttributeName(string attributeName)
         {
-            PDXComparerUIAttribute uiAttribute = GetAttributeByName(attributeName);
-            return uiAttribute;
+            return GetAttributeByName(attributeName);
         }
 
         public List<PDXComparerUIElement> Children

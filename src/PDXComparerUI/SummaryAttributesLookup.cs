@@ -30,8 +30,7 @@ namespace PDXComparerUI
 				var name = childNode.Attributes["name"].Value;
 				if (name == elementName)
 				{
-					var attributes = GetAttributesOfNode(childNode);
-					return attributes;
+					return GetAttributesOfNode(childNode);
 				}
 			}
 			return null;

@@ -55,7 +55,7 @@ namespace PDXplorer
         private const string PDXPLORER_HELP_URL =
             PDXPLORER_URL + "pdxplorer-user-guide.htm" + CLICK_SOURCE;
         //
-        private const string URL_CALVEVEL_STATUS_BAR = "http://www.plm-vendor.example/" + CLICK_SOURCE;
+        private const string URL_CALVEVEL_STATUS_BAR = URL_CALVEVEL + CLICK_SOURCE;
         private const string URL_CALVEVEL = "http://www.plm-vendor.example/";
 
         // designer
@@ -634,13 +634,11 @@ namespace PDXplorer
             // reached.
             if (countOfAttributes > 0 && countOfChildElements > 0)
             {
-                Control attributesChildElementsTabControl = BuildMainPanelContentOfElementHavingAttributesAndChildren(selectedElement);
-                return attributesChildElementsTabControl;
+                return BuildMainPanelContentOfElementHavingAttributesAndChildren(selectedElement);
             }
             else if (countOfAttributes > 0)
             {
-                Control attributesTabPageData =  BuildMainPanelContentOfElementHavingAttributes(selectedElement);
-                return attributesTabPageData;
+                return BuildMainPanelContentOfElementHavingAttributes(selectedElement);
             }
             else
             {
@@ -947,8 +945,7 @@ namespace PDXplorer
             BuildMainPanelContentOfElementHavingAttributesAndChildrenChildElementTabPageContentWithAllAttributes(
                 IPC257xStandardDTDChildElement standardDtdChildElement, PDXComparerUIElement selectedElement)
         {
-            var childAttributesDataGridView = BuildDataGridViewWithAllAttributesAsColumnHeaders(standardDtdChildElement, selectedElement);
-            return childAttributesDataGridView;
+            return BuildDataGridViewWithAllAttributesAsColumnHeaders(standardDtdChildElement, selectedElement);
         }
 
         private DataGridView BuildDataGridViewWithAllAttributesAsColumnHeaders(IPC257xStandardDTDChildElement standardDtdChildElement, PDXComparerUIElement selectedElement)
@@ -1595,8 +1592,7 @@ namespace PDXplorer
 
         private Control BuildMainPanelContentOfElementHavingAttributes(PDXComparerUIElement selectedElement)
         {
-            var attributesDataGridView = BuildRowHeaderAttributesDataGridView(selectedElement);
-            return attributesDataGridView;
+            return BuildRowHeaderAttributesDataGridView(selectedElement);
         }
 
         private Control BuildMainPanelContentOfElementHavingChildrenOnly(PDXComparerUIElement selectedElement)
@@ -2211,9 +2207,9 @@ namespace PDXplorer
             var count = PDXComparerUIProcessor.CountOfOpenedFiles;
             for (int i = 0; i < count; i++)
             {
-                var uri = attachment.GetAttributeValueAt("universalResourceIdentifier", i);
+                var uri = attachment.GetAttributeValueAt(UNIVERSAL_RESOURCE_IDENTIFIER, i);
                 // An attachment missing from this package holds the "<null>" placeholder and no file.
-                if (uri == "<null>")
+                if (uri == NULL_ATTRIBUTE_VALUE)
                 {
                     continue;
                 }

@@ -24,7 +24,7 @@ namespace PDXplorer
         private const string URL_CALVEVEL = "http://www.plm-vendor.example/";
         private const string CLICK_SOURCE = "?s=pdxvwr3";
         private const string PDXPLORER_URL = "http://www.plm-viewer.example/";
-        private const string PDXPLORER_HELP_URL = "http://www.plm-viewer.example/user-guide.htm?s=pdxvwr3";
+        private const string PDXPLORER_HELP_URL = PDXPLORER_URL + "user-guide.htm" + CLICK_SOURCE;
         private const string URL_CALVEVEL_STATUS_BAR = URL_CALVEVEL + CLICK_SOURCE;
 
         private static readonly NLog.Logger m_log = NLog.LogManager.GetCurrentClassLogger();
@@ -435,34 +435,29 @@ namespace PDXplorer
             int numberOfPages = comparerUIElement.GetNumberOfPages();
             if (numberOfPages == 1)
             {
-                Control control = AddNonTabPanelContentToTableLayoutPanel2(comparerUIElement);
-                return control;
+                return AddNonTabPanelContentToTableLayoutPanel2(comparerUIElement);
             }            
             if (numberOfPages > 1)
             {
-                Control control = AddTabPanelContentToTableLayoutPanel2(comparerUIElement);
-                return control;
+                return AddTabPanelContentToTableLayoutPanel2(comparerUIElement);
             }
             throw new ApplicationException("Unknown content type generated");
         }
 
         private Control AddTabPanelContentToTableLayoutPanel2(PDXComparerUIElement comparerUIElement)
         {
-            TabControl tabControl = AddChildElementTabControl(comparerUIElement);
-            return tabControl;
+            return AddChildElementTabControl(comparerUIElement);
         }
 
         private Control AddNonTabPanelContentToTableLayoutPanel2(PDXComparerUIElement comparerUIElement)
         {
             if (comparerUIElement.HasAttributes)
             {
-                DataGridView attributesGridView = AddAttributesDataGrid(comparerUIElement);
-                return attributesGridView;
+                return AddAttributesDataGrid(comparerUIElement);
             }
             if (comparerUIElement.HasChildren)
             {
-                SplitContainer splitContainer = AddChildElementSplitContainer(comparerUIElement);
-                return splitContainer;
+                return AddChildElementSplitContainer(comparerUIElement);
             }
             throw new ApplicationException(String.Format("{0} does not have attributes or children", comparerUIElement.ElementName));
         }

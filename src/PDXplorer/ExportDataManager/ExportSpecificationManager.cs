@@ -41,8 +41,7 @@ namespace PDXplorer.ExportDataManager
         static private String GetExportSpecificationsFileName()
         {
             Configuration PDXplorerConfig = new Configuration();
-            String fileName = PDXplorerConfig.GetFileName("ExportSpecifications");
-            return fileName;
+            return PDXplorerConfig.GetFileName("ExportSpecifications");
         }
 
         static private XmlElement GetRootElement(String esFileName)

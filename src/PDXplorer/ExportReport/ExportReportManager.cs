@@ -922,8 +922,7 @@ namespace PDXplorer.ExportReport
                 return String.Empty;
             }
 
-            string outputStr = str.Replace("\"", "\"\"");
-            return outputStr;
+            return str.Replace("\"", "\"\"");
         }
     }
 }

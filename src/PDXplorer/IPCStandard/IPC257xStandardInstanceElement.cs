@@ -164,8 +164,7 @@ namespace PDXplorer.IPCStandard
                 string attributeName = foundIPC257xStandardInstanceAttribute.AttributeName;
                 if (attributeName == attributeNamePassed)
                 {
-                    string attributeValue = foundIPC257xStandardInstanceAttribute.AttributeValue;
-                    return attributeValue;
+                    return foundIPC257xStandardInstanceAttribute.AttributeValue;
                 }
             }
             return "";
@@ -234,7 +233,6 @@ namespace PDXplorer.IPCStandard
 
         public void AddChildElement(IPC257xStandardInstanceElement childInstanceElement)
         {
-            string tmpChildElementName = childInstanceElement.ElementName;
             childInstanceElement.ParentElement = this;
             // Numbered against this parent's lists before the child is added, using the same
             // live-plus-deleted count as CreateChildElement.

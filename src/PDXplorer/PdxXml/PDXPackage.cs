@@ -202,10 +202,8 @@ namespace PDXplorer.PdxXml
 				// This overwrites the pdx.xml that ImportNodeFromPartialXmlFile has just read.
 				xmlDoc.Save (pdxDirectory + "pdx.xml");
 			}
-			catch (XmlException xmlException)
+			catch (XmlException)
 			{
-				string s1 = xmlException.Message;
-				string s2 = xmlException.StackTrace;
 				// The package is not zipped from a pdx.xml that failed to be written.
 				throw;
 			}

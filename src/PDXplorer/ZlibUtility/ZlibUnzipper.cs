@@ -121,56 +121,47 @@ namespace PDXplorer.ZlibUtility
 
     public static ZlibUnzipper Create()
     {
-      ZlibUnzipper zlibUnzipper = new ZlibUnzipper();
-      return zlibUnzipper;
+      return new ZlibUnzipper();
     }
 
     private int FileNameCompare(String fileName1, String fileName2)
     {
-      int retVal = unzStringFileNameCompare(fileName1, fileName2, 0);
-      return retVal;
+      return unzStringFileNameCompare(fileName1, fileName2, 0);
     }
 
     private IntPtr OpenZipFile(String path)
     {
-      IntPtr filePointer = unzOpen(path);
-      return filePointer;
+      return unzOpen(path);
     }
 
     private int CloseZipFile(IntPtr filePointer)
     {
-      int retVal = unzClose(filePointer);
-      return retVal;
+      return unzClose(filePointer);
     }
 
     private int GoToFirstFile(IntPtr filePointer)
     {
-      int retVal = unzGoToFirstFile(filePointer);
-      return retVal;
+      return unzGoToFirstFile(filePointer);
     }
 		
     private int OpenCurrentFile(IntPtr filePointer)
     {
-      int retVal = unzOpenCurrentFile(filePointer);
-      return retVal;
+      return unzOpenCurrentFile(filePointer);
     }
 		
     private int ReadCurrentFile(IntPtr filePointer, byte[] buffer, UInt32 length)
     {
-      int retVal = unzReadCurrentFile(filePointer, buffer, length);
-      return retVal;
+      return unzReadCurrentFile(filePointer, buffer, length);
     }
 		
     private int CloseCurrentFile(IntPtr filePointer)
     {
-      int retVal = unzCloseCurrentFile(filePointer);
-      return retVal;
+      return unzCloseCurrentFile(filePointer);
     }
 
     private int GoToNextFile(IntPtr filePointer)
     {
-      int retVal = unzGoToNextFile(filePointer);
-      return retVal;
+      return unzGoToNextFile(filePointer);
     }
 		
     private int GetCurrentFileInformation(IntPtr filePointer, ref String fileName, ref UInt32 uncompressedSize)
@@ -352,14 +343,12 @@ namespace PDXplorer.ZlibUtility
 
     public int CountOfAttachments()
     {
-      int count = attachments.Count;
-      return count;
+      return attachments.Count;
     }
 
     public int CountOfFiles()
     {
-      int count = unzippedFiles.Count;
-      return count;
+      return unzippedFiles.Count;
     }
 
     public String GetAttachedFile(int fileIndex)

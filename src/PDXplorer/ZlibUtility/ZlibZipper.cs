@@ -84,8 +84,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public IntPtr ZipOpen(string pathName, Int32 append)
         {
-            IntPtr ret = zipOpen(pathName, append);
-            return ret;
+            return zipOpen(pathName, append);
         }
 
         /// <summary>
@@ -95,8 +94,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipOpenNewFileInZip(IntPtr file, string filename, ref ZipFileInfo zipfi, IntPtr extrafield_local, UInt32 size_extrafield_local, IntPtr extrafield_global, UInt32 size_extrafield_global, string comment, Int32 method, Int32 level)
         {
-            Int32 ret = zipOpenNewFileInZip(file, filename, ref zipfi, extrafield_local, size_extrafield_local, extrafield_global, size_extrafield_global, comment, method, level);
-            return ret;
+            return zipOpenNewFileInZip(file, filename, ref zipfi, extrafield_local, size_extrafield_local, extrafield_global, size_extrafield_global, comment, method, level);
         }
 
         /// <summary>
@@ -106,8 +104,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipOpenNewFileInZip2(IntPtr file, string filename, ref ZipFileInfo zipfi, IntPtr extrafield_local, UInt32 size_extrafield_local, IntPtr extrafield_global, UInt32 size_extrafield_global, string comment, Int32 method, Int32 level)
         {
-            Int32 ret = zipOpenNewFileInZip2(file, filename, ref zipfi, extrafield_local, size_extrafield_local, extrafield_global, size_extrafield_global, comment, method, level);
-            return ret;
+            return zipOpenNewFileInZip2(file, filename, ref zipfi, extrafield_local, size_extrafield_local, extrafield_global, size_extrafield_global, comment, method, level);
         }
         /// <summary>
         /// public modifier for importet zlib zipWriteInFileInZip native function
@@ -116,8 +113,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipWriteInFileInZip(IntPtr file, Byte[] buf, UInt32 len)
         {
-            Int32 ret = zipWriteInFileInZip(file, buf, len);
-            return ret;
+            return zipWriteInFileInZip(file, buf, len);
         }
 
         /// <summary>
@@ -127,8 +123,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipCloseFileInZip(IntPtr file)
         {
-            Int32 ret = zipCloseFileInZip(file);
-            return ret;
+            return zipCloseFileInZip(file);
         }
 
         /// <summary>
@@ -138,8 +133,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipCloseFileInZipRaw(IntPtr file, UInt64 uncompressed_size, UInt64 crc32)
         {
-            Int32 ret = zipCloseFileInZipRaw(file, uncompressed_size, crc32);
-            return ret;
+            return zipCloseFileInZipRaw(file, uncompressed_size, crc32);
         }
 
         /// <summary>
@@ -149,8 +143,7 @@ namespace PDXplorer.ZlibUtility
         /// <returns></returns>
         public Int32 ZipClose(IntPtr file, string global_comment)
         {
-            Int32 ret = zipClose(file, global_comment);
-            return ret;
+            return zipClose(file, global_comment);
         }
 
         /// <summary>

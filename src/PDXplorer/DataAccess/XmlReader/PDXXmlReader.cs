@@ -137,7 +137,6 @@ namespace PDXplorer.DataAccess.XmlReader
             char[] delimiters = { ' ', '\t', '\r', '\n' };
 
             String[] atoms = elementEntity.Split(delimiters);
-            String element = atoms[0].Trim();
             // A declaration with no name makes atoms[1] throw.
             String elementName = atoms[1].Trim();
 
@@ -147,8 +146,7 @@ namespace PDXplorer.DataAccess.XmlReader
                 elementChildrenAsString += atoms[i].Trim();
             }
 
-            String elementEntityStage1 = elementName + " " + elementChildrenAsString;
-            return elementEntityStage1;
+            return elementName + " " + elementChildrenAsString;
         }
 
         /// <summary>
@@ -160,8 +158,6 @@ namespace PDXplorer.DataAccess.XmlReader
             char[] delimiters = { ' ', '\t' , '\r', '\n' };
 
             String[] atoms = attributeEntity.Split(delimiters);
-            String attlist = atoms[0].Trim();
-            
             String elementName = atoms[1].Trim();
 
             String elementAttributes = "";
@@ -202,8 +198,7 @@ namespace PDXplorer.DataAccess.XmlReader
                 elementAttributes += " ";
             }
             elementAttributes = elementAttributes.Trim();
-            String attributeEntityStage1 = elementName + " " + elementAttributes;
-            return attributeEntityStage1;
+            return elementName + " " + elementAttributes;
         }
 
         private XmlElement ReadPDXXmlInstance(XmlDocument pdxXmlDocument)
